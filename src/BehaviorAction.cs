@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+
+public class BehaviorAction : BehaviorBase
+{
+    #region Field
+    [XmlElement]
+    public string Message;
+    [XmlElement]
+    public List<string> Param = new List<string>();
+    #endregion
+
+    #region Override
+    public override bool Behave()
+    {
+        Singleton<MessageSystem>.Ref.SendMessage(Message,
+            Singleton<ActorData>.Ref.Target.Id,
+            Singleton<ActorData>.Ref.Target.Id, Param.ToArray());
+        return true;
+    }
+    #endregion
+}

@@ -1,0 +1,9 @@
+public class BehaviorDecorator : BehaviorBase
+{
+    #region Override
+    public override bool Behave()
+    {
+        return !Behavior[0].Behave();
+    }
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base for list row components.
+/// </summary>
+public class ItemBase : MonoBehaviour
+{
+}
