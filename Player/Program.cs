@@ -74,7 +74,7 @@ public static class Program
     /// </summary>
     static void Stick(string strDirection)
     {
-        Joystick rJoystick = Object.FindObjectOfType(typeof(Joystick)) as Joystick;
+        Joystick rJoystick = UnityEngine.Object.FindObjectOfType(typeof(Joystick)) as Joystick;
         if (rJoystick == null) { throw new ArgumentException("no joystick on screen"); }
         int iDirection = Array.IndexOf(s_strDirections, strDirection);
         if (iDirection < 0)
@@ -87,7 +87,7 @@ public static class Program
         // The thumb rests at its parent's origin; its rim lies radius away in local units.
         float fAngle = iDirection * 45.0f * Mathf.Deg2Rad;
         Vector3 vLocal = new Vector3(Mathf.Cos(fAngle), Mathf.Sin(fAngle), 0.0f) * rJoystick.radius;
-        Camera rCamera = UICamera.currentCamera = Object.FindObjectOfType(typeof(UICamera)) is UICamera rUICamera ? rUICamera.GetComponent<Camera>() : Camera.main;
+        Camera rCamera = UICamera.currentCamera = UnityEngine.Object.FindObjectOfType(typeof(UICamera)) is UICamera rUICamera ? rUICamera.GetComponent<Camera>() : Camera.main;
         UICamera.lastEventPosition = rCamera.WorldToScreenPoint(rJoystick.thumb.parent.TransformPoint(vLocal));
         if (s_bStickPressed) { rJoystick.OnDrag(Vector2.zero); }
         else { rJoystick.OnPress(true); }
