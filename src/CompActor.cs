@@ -86,7 +86,7 @@ public class CompActor : CompBase
     protected void Start()
     {
         CompEvent rCompEvent = m_rOwner.GetComponent<CompEvent>(CompType.eEvent);
-        rCompEvent.OnDispatch[(int)EventType.eSfx] += OnSfx;
+        rCompEvent.OnDispatch[(int)CompEvent.EventType.eSfx] += OnSfx;
 
         bool bApply = false;
         if(isServer == true)

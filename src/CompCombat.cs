@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using CTable;
 
 public class CompCombat : CompBase {
     protected Dictionary<string, Anim> m_rAnimDict;
@@ -94,11 +93,11 @@ public class CompCombat : CompBase {
         m_rCompAnimator.OnDispatch += OnReset;
 
         CompEvent rCompEvent = m_rOwner.GetComponent<CompEvent>( CompType.eEvent );
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eSkipTime ] += OnSkip;
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eLinkCombo ] += OnLink;
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eHit ] += OnHit;
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eReaction ] += OnReaction;
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eHadoken ] += OnHadoken;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eAnimSkip ] += OnSkip;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eAnimLink ] += OnLink;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eHit ] += OnHit;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eReaction ] += OnReaction;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eHadoken ] += OnHadoken;
     }
 
     public void OnReset ( string strAnimName ) {
@@ -112,7 +111,7 @@ public class CompCombat : CompBase {
             m_eReaction = rAnim.Reaction [ 0 ].Type;
         } else {
             m_eReaction = CombatHelper.Sit( strAnimName ) ?
-                ReactionType.eSit : ReactionType.eIdle;
+                ReactionType.eSit : ReactionType.eStand;
         }
         m_bSkip = ( rAnim.SkipTime <= 0.0f );
 
@@ -257,7 +256,7 @@ public class CompCombat : CompBase {
         Hadoken rHadokenInfo = rAnim.Hadoken [ iHadokenIndex ];
         // ---*--- Get Hadoken Table ---*---
         TableSystem rTableSys = Singleton<TableSystem>.Ref;
-        ClientHadokenData rHadokenTable = rTableSys.HadokenTable [ rHadokenInfo.Tid ];
+        HadokenRecord rHadokenTable = rTableSys.HadokenTable [ rHadokenInfo.Tid ];
         // ---*--- Get Hadoken ---*---
         GameObject rHadokenObj = Singleton<ObjectPool>.Ref.Pop( rHadokenTable.Prefab, transform.position );
         // ---*--- Init Hadoken ---*---

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using CTable;
 
 public class CompCombo : CompBase {
     #region Private Properties
@@ -52,9 +51,9 @@ public class CompCombo : CompBase {
         m_rCompParam = m_rOwner.GetComponent<CompParam>( CompType.eParam );
 
         CompEvent rCompEvent = m_rOwner.GetComponent<CompEvent>( CompType.eEvent );
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eLinkCombo ] += OnLinkCombo;
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eSkipTime ] += OnSkipCombo;
-        rCompEvent.OnDispatch[ ( int )CompEvent.Type.eStopCombo ] += OnStopCombo;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eAnimLink ] += OnLinkCombo;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eAnimSkip ] += OnSkipCombo;
+        rCompEvent.OnDispatch[ ( int )CompEvent.EventType.eAnimEnd ] += OnStopCombo;
     }
     #endregion Unet CallBack
 
@@ -285,10 +284,10 @@ public class CompCombo : CompBase {
                 strActionName = rComboNode.m_strActionName;
                 CompCombat rTargetCombat = rTargetActor.GetComponent<CompCombat>( CompType.eCombat );
                 foreach ( ReactionName rData in rComboNode.m_rReactionName ) {
-                    if ( rData.Target != ReactionType.eIdle && rData.Target != rTargetCombat.Reaction ) {
+                    if ( rData.Target != ReactionType.eStand && rData.Target != rTargetCombat.Reaction ) {
                         continue;
                     }
-                    if ( rData.Player != ReactionType.eIdle && rData.Player != m_rCompCombat.Reaction ) {
+                    if ( rData.Player != ReactionType.eStand && rData.Player != m_rCompCombat.Reaction ) {
                         continue;
                     }
                     strActionName = rData.Name;
@@ -296,7 +295,7 @@ public class CompCombo : CompBase {
                 }
             } else {
                 foreach( ReactionName rData in rComboNode.m_rReactionName ) {
-                    if ( rData.Player != ReactionType.eIdle && rData.Player == m_rCompCombat.Reaction ) {
+                    if ( rData.Player != ReactionType.eStand && rData.Player == m_rCompCombat.Reaction ) {
                         strActionName = rData.Name;
                         break;
                     }

@@ -91,7 +91,7 @@ public class NetworkSystem : NetworkLobbyManager
         if (Singleton<RoundData>.Ref.Mode != ModeType.eVersus)
         {
             GameObject rActor = Singleton<ObjectPool>.Ref.Pop(Singleton<TableSystem>.Ref.ActorTable[0].Prefab);
-            rActor.GetComponent<Actor>().Networkm_eType = ActorType.eNpc;
+            rActor.GetComponent<Actor>().m_eType = ActorType.eNpc;
 
             NetworkServer.SpawnWithClientAuthority(rActor, rConn);
         }
@@ -111,7 +111,7 @@ public class NetworkSystem : NetworkLobbyManager
 
         if (rLobbyActor != null)
         {
-            rLobbyActor.CallRpcReady();
+            rLobbyActor.RpcReady();
         }
     }
 

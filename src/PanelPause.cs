@@ -31,7 +31,7 @@ public class PanelPause : PanelBase {
 		Actor rRoundActor = Singleton<ActorData>.Ref.Player;
 		if(rRoundActor != null) {
 			if(rRoundActor.isServer) {
-				rRoundActor.GetComponent<CompRound>(CompType.eRound).CallRpcExit();
+				rRoundActor.GetComponent<CompRound>(CompType.eRound).RpcExit();
 			}
 			else {
 				GameObject rSfxStage = Singleton<PanelPool>.Ref.Pop(@"Prefab/UI/Sfx/StageOut");

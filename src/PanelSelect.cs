@@ -44,7 +44,7 @@ public class PanelSelect : PanelBase {
 		if(rLobbyActor == null) {
 			return;
 		}
-		rLobbyActor.CallCmdActorId(iActorId);
+		rLobbyActor.CmdActorId(iActorId);
 	}
 
 	public void OnPlayerReady() {
@@ -67,7 +67,7 @@ public class PanelSelect : PanelBase {
 		}
 
 		if(rLobbyActor.isServer) {
-			rLobbyActor.CallRpcExit();
+			rLobbyActor.RpcExit();
 		}
 		else {
 			NetworkManager.networkSceneName = string.Empty;

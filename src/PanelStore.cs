@@ -213,7 +213,7 @@ public class PanelStore : PanelBase
 	{
 		// Pushing the panel back to the pool is what closes it.
 		Singleton<PanelPool>.Ref.Push(this.gameObject);
-		Singleton<SoundSystem>.Ref.PlaySfx(SfxType.eSystemOne);
+		Singleton<SoundSystem>.Ref.PlaySfx((int)SfxType.eSystemOne);
 	}
 #endregion
 #endregion

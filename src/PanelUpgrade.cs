@@ -43,7 +43,7 @@ public class PanelUpgrade : PanelBase
 	public void OnClose()
 	{
 		Singleton<PanelPool>.Ref.Push(this.gameObject);
-		Singleton<SoundSystem>.Ref.PlaySfx(SfxType.eSystemOne);
+		Singleton<SoundSystem>.Ref.PlaySfx((int)SfxType.eSystemOne);
 	}
 #endregion
 #endregion

@@ -24,7 +24,7 @@ public static class ScriptHelper
         return Singleton<TableSystem>.Ref.LocalizeTable[iId].En;
     }
 
-    public static string Encrypt(string strValue, byte[] rPublicKey)
+    public static string Encrypt(this string strValue, byte[] rPublicKey)
     {
         byte[] rBytes = Encoding.UTF8.GetBytes(strValue);
 
@@ -39,7 +39,7 @@ public static class ScriptHelper
         return strEncrypt;
     }
 
-    public static string Decrypt(string strValue, byte[] rPublicKey)
+    public static string Decrypt(this string strValue, byte[] rPublicKey)
     {
         byte[] rBytes = System.Convert.FromBase64String(strValue);
 

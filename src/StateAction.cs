@@ -43,7 +43,7 @@ public class StateAction : StateBase
     OnStateEnter()
     {
         if (m_rCompCombat.Reaction != ReactionType.eAir)
-            m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] += OnActionEnd;
+            m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] += OnActionEnd;
         else
         {
             // A small upward push lifts a grounded actor off the floor so the floor contact that
@@ -97,7 +97,7 @@ public class StateAction : StateBase
     {
         // Both handlers are removed whichever branch was taken on entry; removing one that was
         // never added has no effect.
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] -= OnActionEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] -= OnActionEnd;
         m_rCompCollide.OnDispatch -= OnJumpEnd;
 
         // Always clears the block set on entry, even when the opponent was out of range then.

@@ -31,7 +31,7 @@ public class StateDash : StateBase
     {
         // Handler is added on entry and removed on exit, so it fires only while this state is
         // active.
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] += OnDashEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] += OnDashEnd;
     }
 
     // ------------------------------------------------------
@@ -46,7 +46,7 @@ public class StateDash : StateBase
     public override void
     OnStateExit()
     {
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] -= OnDashEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] -= OnDashEnd;
     }
 
     // ------------------------------------------------------

@@ -33,7 +33,7 @@ public class StateEvent : StateBase
     OnStateEnter()
     {
         if (m_rCompAnimator.AnimName == "Event_Ready")
-            m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] += OnEventEnd;
+            m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] += OnEventEnd;
     }
 
     // ------------------------------------------------------
@@ -49,7 +49,7 @@ public class StateEvent : StateBase
     OnStateExit()
     {
         // Removed on every exit; removing a handler that was never added does nothing.
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] -= OnEventEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] -= OnEventEnd;
     }
 
     // ------------------------------------------------------

@@ -31,7 +31,7 @@ public class StateHold : StateBase
     {
         // Added on entry and removed on exit so that only the active state answers the animation
         // end.
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] += OnHoldEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] += OnHoldEnd;
     }
 
     // ------------------------------------------------------
@@ -46,7 +46,7 @@ public class StateHold : StateBase
     public override void
     OnStateExit()
     {
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] -= OnHoldEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] -= OnHoldEnd;
     }
 
     // ------------------------------------------------------

@@ -30,7 +30,7 @@ public class StateLanding : StateBase
     OnStateEnter()
     {
         // Added on entry and removed on exit so the handler lives only while this state is active.
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] += OnLandingEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] += OnLandingEnd;
     }
 
     // ------------------------------------------------------
@@ -45,7 +45,7 @@ public class StateLanding : StateBase
     public override void
     OnStateExit()
     {
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] -= OnLandingEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] -= OnLandingEnd;
     }
 
     // ------------------------------------------------------

@@ -40,8 +40,8 @@ public class StateReaction : StateBase
         {
             // Only NPCs may act again at the skip point, before the reaction animation is over.
             if (m_rOwner.Type == ActorType.eNpc)
-                m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimSkip] += OnReactionSkip;
-            m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] += OnReactionEnd;
+                m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimSkip] += OnReactionSkip;
+            m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] += OnReactionEnd;
         }
         else
         {
@@ -73,8 +73,8 @@ public class StateReaction : StateBase
     {
         // All three handlers are removed whichever branch subscribed; removing an absent one is
         // harmless.
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimSkip] -= OnReactionSkip;
-        m_rCompEvent.OnDispatch[(int)AnimEvent.Event.AnimEnd] -= OnReactionEnd;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimSkip] -= OnReactionSkip;
+        m_rCompEvent.OnDispatch[(int)CompEvent.EventType.eAnimEnd] -= OnReactionEnd;
         m_rCompCollide.OnDispatch -= OnFallEnd;
     }
 

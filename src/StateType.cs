@@ -28,6 +28,8 @@ public enum StateType
 	eHold,
 	[XmlEnum("Event")]
 	eEvent,
+	[XmlEnum("None")]
+	eNone,
 	/// <summary>
 	/// eCount has no XML name and equals the number of states.
 	/// </summary>

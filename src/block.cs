@@ -9,12 +9,6 @@ using System.Xml.Serialization;
 // Class
 // ------------------------------------------------------
 
-public class Target
-{
-    [XmlElement] public ReactionType Reaction;
-}
-
-
 /// <summary>
 /// Keyed by ActionType rather than Tid, so each action may have only one block record.
 /// </summary>

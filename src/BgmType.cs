@@ -1,0 +1,7 @@
+/// <summary>
+/// SoundTable ids of the background music.
+/// </summary>
+public enum BgmType
+{
+	eMainLobby0	= 70,
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Fixed LocalizeTable (MESSAGE_*) and SoundTable (SOUND_*) ids.
+/// </summary>
+public enum STATIC_TBL_ID
+{
+	MESSAGE_GOLD_PURCHASE_MSG			= 8,
+	MESSAGE_MINERAL_PURCHASE_MSG		= 9,
+	MESSAGE_SUPER_COMBO_PURCHASE_MSG	= 10,
+	MESSAGE_TOKEN_PURCHASE_MSG			= 11,
+	MESSAGE_GOLD_NOT_ENOUGH				= 13,
+	MESSAGE_MINERAL_NOT_ENOUGH			= 14,
+	SOUND_GOLD							= 8,
+	SOUND_BUY							= 9,
+	SOUND_USE_STONE						= 11,
+}
