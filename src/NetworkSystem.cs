@@ -203,6 +203,24 @@ public class NetworkSystem : NetworkLobbyManager
         rMessage.SetParam(StringHelper.Plus(ScriptHelper.GetLocalizeById(2), iErrorCode.ToString()));
     }
 
+    public void StartMatch()
+    {
+        m_bMatch = true;
+
+        StartMatchMaker();
+        matchMaker.ListMatches(0, 1, string.Empty, rResponse =>
+        {
+            if (rResponse.success && rResponse.matches.Count > 0)
+            {
+                matchMaker.JoinMatch(rResponse.matches[0].networkId, string.Empty, OnMatchJoined);
+            }
+            else
+            {
+                matchMaker.CreateMatch(matchName, (uint)maxPlayers, true, string.Empty, OnMatchCreate);
+            }
+        });
+    }
+
     public void StopMatch()
     {
         matchMaker.DestroyMatch((NetworkID)m_ulMatchId, OnMatchDestroyed);
