@@ -1,0 +1,134 @@
+// Stand-in for the Facebook SDK's Facebook.Unity: sign-in of the one stand-in user described in
+// Plugins/Facebook/user.json beside the program (id, email, name, friends with id, name and picture
+// URL). FB.API answers the Graph paths the game asks: "/{me|id}?fields=...", "/{me|id}/picture"
+// (or a friend's picture URL) with a blank texture, "/me/invitable_friends?limit=n". Answers come
+// on the next frame.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Facebook.MiniJSON;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+	public delegate void InitDelegate();
+	public delegate void HideUnityDelegate(bool isUnityShown);
+	public delegate void FacebookDelegate<T>(T result) where T : IResult;
+	public enum HttpMethod { GET, POST, DELETE }
+
+	public interface IResult
+	{
+		string Error { get; }
+		IDictionary<string, object> ResultDictionary { get; }
+		string RawResult { get; }
+		bool Cancelled { get; }
+	}
+	public interface ILoginResult : IResult { }
+	public interface IGraphResult : IResult { Texture2D Texture { get; } }
+	public interface IAppRequestResult : IResult { }
+
+	class Result : ILoginResult, IGraphResult, IAppRequestResult
+	{
+		public string Error { get; set; }
+		public IDictionary<string, object> ResultDictionary { get; set; } = new Dictionary<string, object>();
+		public string RawResult { get; set; } = "";
+		public bool Cancelled { get; set; }
+		public Texture2D Texture { get; set; }
+
+		public static Result Of(Dictionary<string, object> rData) { return new Result { ResultDictionary = rData, RawResult = Json.Serialize(rData) }; }
+	}
+
+	public static class FB
+	{
+		static Dictionary<string, object> s_rUser;
+		static int s_iRequests;
+
+		public static bool IsInitialized { get; private set; }
+		public static bool IsLoggedIn { get; private set; }
+
+		static FB() { Engine.OnReset += () => { IsInitialized = IsLoggedIn = false; s_rUser = null; }; }
+
+		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+		{
+			string strFile = Path.Combine(AppContext.BaseDirectory, "Plugins", "Facebook", "user.json");
+			s_rUser = File.Exists(strFile) ? Json.Deserialize(File.ReadAllText(strFile)) as Dictionary<string, object> : null;
+			IsInitialized = s_rUser != null;
+			NextFrame.Add(() => onInitComplete?.Invoke());
+		}
+
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		{
+			IsLoggedIn = IsInitialized;
+			Answer(callback, IsLoggedIn ? new Result() : new Result { Error = "FB.Init() has not succeeded" });
+		}
+
+		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+		{
+			Answer(callback, IsLoggedIn ? Graph(query) : new Result { Error = "An active access token must be used" });
+		}
+
+		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
+			int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
+		{
+			List<object> rTo = (to ?? new string[0]).Where(id => Friend(id) != null).Take(maxRecipients ?? int.MaxValue).Cast<object>().ToList();
+			Result rResult = !IsLoggedIn ? new Result { Error = "An active access token must be used" }
+				: rTo.Count == 0 ? new Result { Cancelled = true }
+				: Result.Of(new Dictionary<string, object> { { "request", (++s_iRequests).ToString() }, { "to", rTo } });
+			Answer(callback, rResult);
+		}
+
+		static void Answer<T>(FacebookDelegate<T> rCallback, T rResult) where T : IResult
+		{
+			NextFrame.Add(() => rCallback?.Invoke(rResult));
+		}
+
+		static IEnumerable<Dictionary<string, object>> Friends()
+		{
+			return ((s_rUser["friends"] as List<object>) ?? new List<object>()).Cast<Dictionary<string, object>>();
+		}
+
+		static Dictionary<string, object> Friend(string strId)
+		{
+			return Friends().FirstOrDefault(f => (string)f["id"] == strId);
+		}
+
+		static Result Graph(string strQuery)
+		{
+			int iQuery = strQuery.IndexOf('?');
+			string strPath = (iQuery < 0 ? strQuery : strQuery.Substring(0, iQuery)).Trim('/');
+			Dictionary<string, string> rParams = (iQuery < 0 ? "" : strQuery.Substring(iQuery + 1)).Split('&', StringSplitOptions.RemoveEmptyEntries)
+				.Select(p => p.Split('=', 2)).GroupBy(p => p[0]).ToDictionary(g => g.Key, g => g.Last().Length > 1 ? Uri.UnescapeDataString(g.Last()[1]) : "");
+			string[] strParts = strPath.Split('/');
+			string strUserId = (string)s_rUser["id"];
+			Dictionary<string, object> rOwner = strParts[0] == "me" || strParts[0] == strUserId ? s_rUser : Friend(strParts[0]);
+
+			if (Friends().Any(f => (string)f["picture"] == strQuery) || (strParts.Length == 2 && strParts[1] == "picture" && rOwner != null))
+			{
+				int iWidth = rParams.TryGetValue("width", out string strWidth) ? int.Parse(strWidth) : 50;
+				int iHeight = rParams.TryGetValue("height", out string strHeight) ? int.Parse(strHeight) : 50;
+				return new Result { Texture = new Texture2D(iWidth, iHeight) };
+			}
+			if (strParts.Length == 1 && rOwner != null)
+			{
+				string strFields = rParams.TryGetValue("fields", out string strValue) ? strValue : "id,name";
+				Dictionary<string, object> rProfile = new Dictionary<string, object>();
+				foreach (string strField in strFields.Split(','))
+				{
+					string strKey = strField == "first_name" ? "name" : strField;
+					if (rOwner.TryGetValue(strKey, out object rValue) && strKey != "friends") { rProfile[strField] = rValue; }
+				}
+				return Result.Of(rProfile);
+			}
+			if (strPath == "me/invitable_friends")
+			{
+				int iLimit = rParams.TryGetValue("limit", out string strLimit) ? int.Parse(strLimit) : 25;
+				List<object> rData = Friends().Take(iLimit).Select(f => (object)new Dictionary<string, object> {
+					{ "id", f["id"] }, { "name", f["name"] },
+					{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", f["picture"] }, { "is_silhouette", false } } } } } }).ToList();
+				return Result.Of(new Dictionary<string, object> { { "data", rData } });
+			}
+			return new Result { Error = "Unknown path components: /" + strPath };
+		}
+	}
+}

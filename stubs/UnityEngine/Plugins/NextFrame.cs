@@ -1,0 +1,27 @@
+// Stand-in plumbing for the SDK stand-ins (sign-in, billing): their answers arrive on the next
+// frame, as the real services answer asynchronously.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	internal static class NextFrame
+	{
+		static readonly List<Action> s_rPending = new List<Action>();
+
+		static NextFrame()
+		{
+			Engine.FrameHooks += Run;
+			Engine.OnReset += s_rPending.Clear;
+		}
+
+		public static void Add(Action rAction) { s_rPending.Add(rAction); }
+
+		static void Run()
+		{
+			Action[] rActions = s_rPending.ToArray();
+			s_rPending.Clear();
+			foreach (Action rAction in rActions) { rAction(); }
+		}
+	}
+}

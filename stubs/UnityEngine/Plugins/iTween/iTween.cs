@@ -1,0 +1,74 @@
+// Stand-in for iTween: tweens run as an iTween component on their target, ticking on
+// Time.deltaTime with iTween's default easeOutExpo curve. ValueTo passes each value to "onupdate",
+// AudioTo ramps an AudioSource's volume; both then call "oncomplete" (a method name sent to
+// "oncompletetarget" with "oncompleteparams", or a delegate).
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class iTween : MonoBehaviour
+{
+	Hashtable m_rArgs;
+	Action<float> m_rApply;
+	float m_fTime, m_fElapsed;
+
+	public static Hashtable Hash(params object[] rArgs)
+	{
+		Hashtable rHash = new Hashtable();
+		for (int i = 0; i + 1 < rArgs.Length; i += 2) { rHash[rArgs[i]] = rArgs[i + 1]; }
+		return rHash;
+	}
+
+	public static void ValueTo(GameObject rTarget, Hashtable rArgs)
+	{
+		float fFrom = Convert.ToSingle(rArgs["from"]), fTo = Convert.ToSingle(rArgs["to"]);
+		Launch(rTarget, rArgs).m_rApply = f => Call(rTarget, rArgs, "onupdate", fFrom + (fTo - fFrom) * f);
+	}
+
+	public static void AudioTo(GameObject rTarget, Hashtable rArgs)
+	{
+		AudioSource rSource = rArgs["audiosource"] as AudioSource ?? rTarget.GetComponent<AudioSource>();
+		float fFrom = rSource.volume, fTo = Convert.ToSingle(rArgs["volume"] ?? fFrom);
+		Launch(rTarget, rArgs).m_rApply = f => rSource.volume = fFrom + (fTo - fFrom) * f;
+	}
+
+	public static void Stop(GameObject rTarget)
+	{
+		foreach (iTween rTween in rTarget.GetComponents<iTween>())
+		{
+			rTween.enabled = false;
+			Destroy(rTween);
+		}
+	}
+
+	static iTween Launch(GameObject rTarget, Hashtable rArgs)
+	{
+		iTween rTween = rTarget.AddComponent<iTween>();
+		rTween.m_rArgs = rArgs;
+		rTween.m_fTime = Convert.ToSingle(rArgs["time"] ?? 1.0f);
+		return rTween;
+	}
+
+	static void Call(GameObject rTarget, Hashtable rArgs, string strKey, object rArg)
+	{
+		object rCallback = rArgs[strKey];
+		if (rCallback is Action<object> rAction) { rAction(rArg); }
+		else if (rCallback is string strMethod)
+		{
+			GameObject rReceiver = rArgs[strKey + "target"] as GameObject ?? rTarget;
+			if (rArg == null) { rReceiver.SendMessage(strMethod, SendMessageOptions.DontRequireReceiver); }
+			else { rReceiver.SendMessage(strMethod, rArg, SendMessageOptions.DontRequireReceiver); }
+		}
+	}
+
+	protected internal override void EngineTick()
+	{
+		m_fElapsed += Time.deltaTime;
+		float fTime = m_fTime > 0.0f ? Math.Min(m_fElapsed / m_fTime, 1.0f) : 1.0f;
+		m_rApply(fTime < 1.0f ? 1.0f - MathF.Pow(2.0f, -10.0f * fTime) : 1.0f);
+		if (fTime < 1.0f) { return; }
+		enabled = false;
+		Destroy(this);
+		Call(gameObject, m_rArgs, "oncomplete", m_rArgs["oncompleteparams"]);
+	}
+}
