@@ -1,0 +1,115 @@
+// Stand-in for UnityEngine.GameObject: components, activation, tag, Find and SendMessage.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_rComps = new List<Component>();
+        internal bool m_bActive = true, m_bPrefab, m_bKeep;
+        internal System.Xml.Linq.XElement m_rSource;
+        Transform m_rTransform;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string strName, params Type[] rTypes)
+        {
+            name = strName;
+            m_bPrefab = Engine.s_iPrefabLoad > 0;
+            if (!m_bPrefab) Engine.s_rObjects.Add(this);
+            m_rTransform = new Transform { m_rGameObject = this };
+            m_rComps.Add(m_rTransform);
+            foreach (Type t in rTypes) AddComponent(t);
+        }
+
+        public Transform transform => m_rTransform;
+        public GameObject gameObject => this;
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool CompareTag(string strTag) => tag == strTag;
+        public bool activeSelf => m_bActive;
+        public bool activeInHierarchy => m_bActive && !m_bDestroyed && (m_rTransform.parent == null || m_rTransform.parent.gameObject.activeInHierarchy);
+
+        public void SetActive(bool bValue)
+        {
+            if (bValue == m_bActive) return;
+            bool bWas = activeInHierarchy;
+            m_bActive = bValue;
+            if (bWas != activeInHierarchy) Engine.ChangeActive(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type rType)
+        {
+            foreach (RequireComponent r in rType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (t != null && GetComponent(t) == null) AddComponent(t);
+            var c = (Component)Activator.CreateInstance(rType, true);
+            c.m_rGameObject = this;
+            m_rComps.Add(c);
+            if (activeInHierarchy && !m_bPrefab && Engine.s_iSuspend == 0) Engine.Wake(c);
+            return c;
+        }
+
+        public Component GetComponent(Type rType) => m_rComps.FirstOrDefault(c => rType.IsInstanceOfType(c));
+        public Component GetComponent(string strType) => m_rComps.FirstOrDefault(c => c.GetType().Name == strType);
+        public T GetComponent<T>() => m_rComps.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => m_rComps.OfType<T>().ToArray();
+        public Component[] GetComponents(Type rType) => m_rComps.Where(c => rType.IsInstanceOfType(c)).ToArray();
+        public T GetComponentInChildren<T>(bool bInactive = false) => GetComponentsInChildren<T>(bInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool bInactive = false) => Subtree(bInactive).SelectMany(g => g.m_rComps.OfType<T>()).ToArray();
+        public Component GetComponentInChildren(Type rType, bool bInactive = false) => Subtree(bInactive).Select(g => g.GetComponent(rType)).FirstOrDefault(c => c != null);
+        public Component[] GetComponentsInChildren(Type rType, bool bInactive = false) => Subtree(bInactive).SelectMany(g => g.GetComponents(rType)).ToArray();
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = m_rTransform; t != null; t = t.parent)
+                if (t.gameObject.activeInHierarchy || m_bPrefab) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
+            return default;
+        }
+
+        internal IEnumerable<GameObject> Subtree(bool bInactive)
+        {
+            if (!bInactive && !(m_bPrefab ? m_bActive : activeInHierarchy)) yield break;
+            yield return this;
+            foreach (Transform t in m_rTransform.m_rChildren.ToArray())
+                foreach (GameObject g in t.gameObject.Subtree(bInactive)) yield return g;
+        }
+
+        public void SendMessage(string strMethod) => SendMessage(strMethod, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string strMethod, SendMessageOptions eOptions) => SendMessage(strMethod, null, eOptions);
+        public void SendMessage(string strMethod, object rArg, SendMessageOptions eOptions = SendMessageOptions.RequireReceiver)
+        {
+            if (!activeInHierarchy) return;
+            bool bFound = false;
+            foreach (Component c in m_rComps.ToArray())
+                bFound |= c is MonoBehaviour && Engine.Call(c, strMethod, rArg);
+            if (!bFound && eOptions == SendMessageOptions.RequireReceiver)
+                Debug.LogError($"SendMessage {strMethod} has no receiver on {name}!");
+        }
+        public void BroadcastMessage(string strMethod, object rArg = null, SendMessageOptions eOptions = SendMessageOptions.RequireReceiver)
+        {
+            foreach (GameObject g in Subtree(false).ToArray()) g.SendMessage(strMethod, rArg, SendMessageOptions.DontRequireReceiver);
+        }
+
+        public static GameObject Find(string strName)
+        {
+            foreach (GameObject g in Engine.s_rObjects.ToArray())
+                if (g.activeInHierarchy && Matches(g.m_rTransform, strName))
+                    return g;
+            return null;
+        }
+        static bool Matches(Transform t, string strName)
+        {
+            if (!strName.Contains('/')) return t.name == strName;
+            string p = t.Path();
+            return strName[0] == '/' ? p == strName.Substring(1) : p == strName || p.EndsWith("/" + strName);
+        }
+        public static GameObject FindWithTag(string strTag) => FindGameObjectsWithTag(strTag).FirstOrDefault();
+        public static GameObject FindGameObjectWithTag(string strTag) => FindWithTag(strTag);
+        public static GameObject[] FindGameObjectsWithTag(string strTag) => Engine.s_rObjects.Where(g => g.activeInHierarchy && g.tag == strTag).ToArray();
+    }
+}

@@ -1,0 +1,108 @@
+// Stand-in for UnityEngine's Time, Random, Debug, Application, Screen, SystemInfo, Input/KeyCode, TextAsset and attributes.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time => (float)Engine.s_dTime;
+        public static float unscaledTime => (float)Engine.s_dUnscaledTime;
+        public static float realtimeSinceStartup => (float)Engine.s_dUnscaledTime;
+        public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount => Engine.s_iFrame;
+    }
+
+    public static class Random
+    {
+        internal static System.Random s_rRandom = new System.Random(Engine.SEED);
+        public static float value => (float)s_rRandom.NextDouble();
+        public static int Range(int iMin, int iMax) => iMax <= iMin ? iMin : s_rRandom.Next(iMin, iMax);
+        public static float Range(float fMin, float fMax) => fMin + (fMax - fMin) * value;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object rMessage) => Console.WriteLine(rMessage);
+        public static void Log(object rMessage, Object rContext) => Console.WriteLine(rMessage);
+        public static void LogFormat(string strFormat, params object[] rArgs) => Console.WriteLine(strFormat, rArgs);
+        public static void LogWarning(object rMessage) => Console.Error.WriteLine("Warning: " + rMessage);
+        public static void LogWarning(object rMessage, Object rContext) => LogWarning(rMessage);
+        public static void LogError(object rMessage) => Console.Error.WriteLine("Error: " + rMessage);
+        public static void LogError(object rMessage, Object rContext) => LogError(rMessage);
+        public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
+    }
+
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
+
+    public static class Application
+    {
+        public static string persistentDataPath
+        {
+            get
+            {
+                string s = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                if (string.IsNullOrEmpty(s)) s = Path.Combine(AppContext.BaseDirectory, "Data");
+                Directory.CreateDirectory(s);
+                return s;
+            }
+        }
+        public static string bundleIdentifier => "com.example.game";
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static bool isPlaying => true;
+        public static void Quit() { Engine.Quit = true; Engine.SendToAll("OnApplicationQuit", null); }
+    }
+
+    public static class Screen
+    {
+        public static int width => 1280;
+        public static int height => 720;
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier => "0f1e2d3c4b5a69788796a5b4c3d2e1f0";
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+    }
+
+    public static class Input
+    {
+        internal static readonly System.Collections.Generic.HashSet<KeyCode> s_rHeld = new(), s_rDown = new(), s_rUp = new();
+        public static bool GetKey(KeyCode k) => s_rHeld.Contains(k);
+        public static bool GetKeyDown(KeyCode k) => s_rDown.Contains(k);
+        public static bool GetKeyUp(KeyCode k) => s_rUp.Contains(k);
+        // For the Player: press (true) or release (false) a key; Down/Up hold for the next frame.
+        public static void SetKey(KeyCode k, bool bDown)
+        {
+            if (bDown ? s_rHeld.Add(k) : s_rHeld.Remove(k)) (bDown ? s_rDown : s_rUp).Add(k);
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset(string strText) { text = strText; }
+        public string text { get; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+        public override string ToString() => text;
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type t0, Type t1 = null, Type t2 = null) { m_Type0 = t0; m_Type1 = t1; m_Type2 = t2; }
+    }
+    public sealed class ExecuteInEditMode : Attribute { }
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string strMenu) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+}
