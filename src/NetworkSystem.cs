@@ -91,7 +91,7 @@ public class NetworkSystem : NetworkLobbyManager
         if (Singleton<RoundData>.Ref.Mode != ModeType.eVersus)
         {
             GameObject rActor = Singleton<ObjectPool>.Ref.Pop(Singleton<TableSystem>.Ref.ActorTable[0].Prefab);
-            rActor.GetComponent<Actor>().Networkm_eType = ActorType.eNpc;
+            rActor.GetComponent<Actor>().m_eType = ActorType.eNpc;
 
             NetworkServer.SpawnWithClientAuthority(rActor, rConn);
         }
@@ -111,7 +111,7 @@ public class NetworkSystem : NetworkLobbyManager
 
         if (rLobbyActor != null)
         {
-            rLobbyActor.CallRpcReady();
+            rLobbyActor.RpcReady();
         }
     }
 
@@ -201,6 +201,24 @@ public class NetworkSystem : NetworkLobbyManager
         GameObject rMesagePrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
         PanelMessage rMessage = rMesagePrefab.GetComponent<PanelMessage>();
         rMessage.SetParam(StringHelper.Plus(ScriptHelper.GetLocalizeById(2), iErrorCode.ToString()));
+    }
+
+    public void StartMatch()
+    {
+        m_bMatch = true;
+
+        StartMatchMaker();
+        matchMaker.ListMatches(0, 1, string.Empty, rResponse =>
+        {
+            if (rResponse.success && rResponse.matches.Count > 0)
+            {
+                matchMaker.JoinMatch(rResponse.matches[0].networkId, string.Empty, OnMatchJoined);
+            }
+            else
+            {
+                matchMaker.CreateMatch(matchName, (uint)maxPlayers, true, string.Empty, OnMatchCreate);
+            }
+        });
     }
 
     public void StopMatch()
