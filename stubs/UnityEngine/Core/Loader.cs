@@ -13,8 +13,8 @@
 //     other types such as RuntimeAnimatorController or TextAsset: the asset); "" = null;
 //   arrays and List<T> of these: comma separated (';' for vector, color and rect elements);
 //   List<EventDelegate>: comma separated "[path:]Type.Method[(Property)]": the target is the nearest Type component
-//     on the object (or on path's object) or its parents; with a Property, EventDelegate.FromBinding gets as argument
-//     source the component holding the list (or, for "Comp.Property", the nearest Comp component).
+//     on the object (or on path's object) or its parents; the argument, if any, is that target's Property
+//     (built by EventDelegate.FromBinding).
 // Object references and event lists are set after the whole file is built; then a scene's objects get Awake/OnEnable.
 using System;
 using System.Collections;
@@ -180,15 +180,8 @@ namespace UnityEngine
             int iDot = s.LastIndexOf('.');
             Component rTarget = g == null || iDot < 0 ? null : Nearest(g, s.Substring(0, iDot));
             if (rTarget == null) { Debug.LogError($"Loader: no target for event {s} on {rOwner.name}"); return null; }
-            Component rSource = strArg == null ? null : rOwner;
-            if (strArg != null && strArg.Contains('.'))
-            {
-                int d = strArg.LastIndexOf('.');
-                rSource = Nearest(rOwner.gameObject, strArg.Substring(0, d));
-                strArg = strArg.Substring(d + 1);
-            }
             return rDelegateType.GetMethod("FromBinding", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                .Invoke(null, new object[] { rTarget, s.Substring(iDot + 1), rSource, strArg });
+                .Invoke(null, new object[] { rTarget, s.Substring(iDot + 1), strArg == null ? null : rTarget, strArg });
         }
 
         internal static Type FindType(string strName)
