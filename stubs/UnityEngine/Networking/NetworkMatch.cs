@@ -36,13 +36,14 @@ namespace UnityEngine.Networking.Match
         internal static readonly Dictionary<NetworkID, MatchDesc> s_Matches = new Dictionary<NetworkID, MatchDesc>();
         static ulong s_ulNextId;
 
-        void Answer<T>(ResponseDelegate<T> callback, T rResponse) => NetworkServer.Post(() => { if (this) callback(rResponse); });
+        void Answer<T>(ResponseDelegate<T> callback, T rResponse, System.Action rOnService = null) =>
+            NetworkServer.Post(() => { if (!this) return; rOnService?.Invoke(); callback(rResponse); });
 
         public void CreateMatch(string matchName, uint matchSize, bool matchAdvertise, string matchPassword, ResponseDelegate<CreateMatchResponse> callback)
         {
             MatchDesc rMatch = new MatchDesc { networkId = (NetworkID)(++s_ulNextId), name = matchName, maxSize = (int)matchSize, currentSize = 1 };
-            s_Matches[rMatch.networkId] = rMatch;
-            Answer(callback, new CreateMatchResponse { success = true, address = "localhost", port = NetworkManager.singleton.networkPort, networkId = rMatch.networkId });
+            Answer(callback, new CreateMatchResponse { success = true, address = NetworkManager.singleton.networkAddress, port = NetworkManager.singleton.networkPort, networkId = rMatch.networkId },
+                () => s_Matches[rMatch.networkId] = rMatch);
         }
 
         public void ListMatches(int startPageNumber, int resultPageSize, string matchNameFilter, ResponseDelegate<ListMatchResponse> callback)
@@ -56,7 +57,7 @@ namespace UnityEngine.Networking.Match
         {
             bool bOpen = s_Matches.TryGetValue(netId, out MatchDesc rMatch) && rMatch.currentSize < rMatch.maxSize;
             if (bOpen) rMatch.currentSize++;
-            Answer(callback, new JoinMatchResponse { success = bOpen, extendedInfo = bOpen ? "" : "Match not found", address = "localhost", port = NetworkManager.singleton.networkPort, networkId = netId });
+            Answer(callback, new JoinMatchResponse { success = bOpen, extendedInfo = bOpen ? "" : "Match not found", networkId = netId });
         }
 
         public void DestroyMatch(NetworkID netId, ResponseDelegate<BasicResponse> callback)
