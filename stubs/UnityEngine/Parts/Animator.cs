@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        RuntimeAnimatorController m_rController;
+        [SerializeField] RuntimeAnimatorController m_rController;
         AnimationClip m_rClip;
         float m_fTime;
         bool m_bStart;

@@ -24,7 +24,7 @@ namespace UnityEngine
         Vector2 HalfView()
         {
             float fAspect = rect.width * Screen.width / (rect.height * Screen.height);
-            float fHalf = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float fHalf = orthographic ? orthographicSize : System.MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Vector2(fHalf * fAspect, fHalf);
         }
 

@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material m_rMaterial = new Material();
+        [SerializeField] Material m_rMaterial = new Material();
 
         public Material material
         {
