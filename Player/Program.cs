@@ -13,28 +13,42 @@ public static class Program
 
     public static void Main()
     {
-        Engine.Boot("Login");
-        Engine.Frame();
+        Boot("Login");
 
         string strLine;
-        while (!Engine.Quit && (strLine = Console.ReadLine()) != null)
+        while (!Engine.Quit && (strLine = Console.ReadLine()) != null && Execute(strLine))
         {
-            int iComment = strLine.IndexOf('#');
-            string strCommand = (iComment >= 0 ? strLine.Substring(0, iComment) : strLine).Trim();
-            if (strCommand.Length == 0) { continue; }
-
-            Console.WriteLine("> " + strCommand);
-            string[] strWords = strCommand.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-            if (strWords[0] == "quit") { break; }
-            try
-            {
-                Run(strWords);
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("! " + e.Message);
-            }
         }
+    }
+
+    public static void Boot(string strScene)
+    {
+        s_bStickPressed = false;
+        Engine.Boot(strScene);
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// Runs one command line; false once it says quit.
+    /// </summary>
+    public static bool Execute(string strLine)
+    {
+        int iComment = strLine.IndexOf('#');
+        string strCommand = (iComment >= 0 ? strLine.Substring(0, iComment) : strLine).Trim();
+        if (strCommand.Length == 0) { return true; }
+
+        Console.WriteLine("> " + strCommand);
+        string[] strWords = strCommand.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (strWords[0] == "quit") { return false; }
+        try
+        {
+            Run(strWords);
+        }
+        catch (ArgumentException e)
+        {
+            Console.WriteLine("! " + e.Message);
+        }
+        return true;
     }
 
     static void Run(string[] strWords)
