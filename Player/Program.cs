@@ -13,28 +13,42 @@ public static class Program
 
     public static void Main()
     {
-        Engine.Boot("Login");
-        Engine.Frame();
+        Boot("Login");
 
         string strLine;
-        while (!Engine.Quit && (strLine = Console.ReadLine()) != null)
+        while (!Engine.Quit && (strLine = Console.ReadLine()) != null && Execute(strLine))
         {
-            int iComment = strLine.IndexOf('#');
-            string strCommand = (iComment >= 0 ? strLine.Substring(0, iComment) : strLine).Trim();
-            if (strCommand.Length == 0) { continue; }
-
-            Console.WriteLine("> " + strCommand);
-            string[] strWords = strCommand.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-            if (strWords[0] == "quit") { break; }
-            try
-            {
-                Run(strWords);
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("! " + e.Message);
-            }
         }
+    }
+
+    public static void Boot(string strScene)
+    {
+        s_bStickPressed = false;
+        Engine.Boot(strScene);
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// Runs one command line; false once it says quit.
+    /// </summary>
+    public static bool Execute(string strLine)
+    {
+        int iComment = strLine.IndexOf('#');
+        string strCommand = (iComment >= 0 ? strLine.Substring(0, iComment) : strLine).Trim();
+        if (strCommand.Length == 0) { return true; }
+
+        Console.WriteLine("> " + strCommand);
+        string[] strWords = strCommand.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (strWords[0] == "quit") { return false; }
+        try
+        {
+            Run(strWords);
+        }
+        catch (ArgumentException e)
+        {
+            Console.WriteLine("! " + e.Message);
+        }
+        return true;
     }
 
     static void Run(string[] strWords)
@@ -74,7 +88,7 @@ public static class Program
     /// </summary>
     static void Stick(string strDirection)
     {
-        Joystick rJoystick = Object.FindObjectOfType(typeof(Joystick)) as Joystick;
+        Joystick rJoystick = UnityEngine.Object.FindObjectOfType(typeof(Joystick)) as Joystick;
         if (rJoystick == null) { throw new ArgumentException("no joystick on screen"); }
         int iDirection = Array.IndexOf(s_strDirections, strDirection);
         if (iDirection < 0)
@@ -87,7 +101,7 @@ public static class Program
         // The thumb rests at its parent's origin; its rim lies radius away in local units.
         float fAngle = iDirection * 45.0f * Mathf.Deg2Rad;
         Vector3 vLocal = new Vector3(Mathf.Cos(fAngle), Mathf.Sin(fAngle), 0.0f) * rJoystick.radius;
-        Camera rCamera = UICamera.currentCamera = Object.FindObjectOfType(typeof(UICamera)) is UICamera rUICamera ? rUICamera.GetComponent<Camera>() : Camera.main;
+        Camera rCamera = UICamera.currentCamera = UnityEngine.Object.FindObjectOfType(typeof(UICamera)) is UICamera rUICamera ? rUICamera.GetComponent<Camera>() : Camera.main;
         UICamera.lastEventPosition = rCamera.WorldToScreenPoint(rJoystick.thumb.parent.TransformPoint(vLocal));
         if (s_bStickPressed) { rJoystick.OnDrag(Vector2.zero); }
         else { rJoystick.OnPress(true); }
