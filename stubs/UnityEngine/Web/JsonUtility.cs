@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine's JsonUtility on System.Text.Json: as Unity, public fields only (no
-// properties), nested serializable classes and lists; fields missing from the text keep their defaults.
+// properties), nested serializable classes and lists, text unescaped; fields missing from the
+// text keep their defaults.
 using System.Linq;
 using System.Reflection;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
 
@@ -12,6 +14,7 @@ namespace UnityEngine
         static readonly JsonSerializerOptions s_rOptions = new JsonSerializerOptions
         {
             IncludeFields = true,
+            Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { rInfo =>
             {
                 foreach (var rProperty in rInfo.Properties.Where(r => r.AttributeProvider is PropertyInfo).ToList()) { rInfo.Properties.Remove(rProperty); }
