@@ -1,6 +1,6 @@
 // Stand-in for NGUI's EventDelegate: a call bound to a method of a behaviour (any access level),
-// with no argument or with the value of a component's property read when it runs. The prefab and
-// scene loader builds them with FromBinding.
+// with no argument or with the value of a component's (or static) property read when it runs. The
+// prefab and scene loader builds them with FromBinding.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,9 +41,9 @@ public class EventDelegate
 	object Read()
 	{
 		Type rType = m_rArgSource.GetType();
-		PropertyInfo rProperty = Find(rType, t => t.GetProperty(m_strProperty, All));
+		PropertyInfo rProperty = Find(rType, t => t.GetProperty(m_strProperty, All | BindingFlags.Static));
 		if (rProperty != null) { return rProperty.GetValue(m_rArgSource); }
-		FieldInfo rField = Find(rType, t => t.GetField(m_strProperty, All)) ?? throw new MissingMemberException(rType.Name, m_strProperty);
+		FieldInfo rField = Find(rType, t => t.GetField(m_strProperty, All | BindingFlags.Static)) ?? throw new MissingMemberException(rType.Name, m_strProperty);
 		return rField.GetValue(m_rArgSource);
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in plumbing for the SDK stand-ins (sign-in, billing): their answers arrive on the next
-// frame, as the real services answer asynchronously.
+// frame, as the real services answer asynchronously; a callback's exception is logged, as Unity does.
 using System;
 using System.Collections.Generic;
 
@@ -21,7 +21,10 @@ namespace UnityEngine
 		{
 			Action[] rActions = s_rPending.ToArray();
 			s_rPending.Clear();
-			foreach (Action rAction in rActions) { rAction(); }
+			foreach (Action rAction in rActions)
+			{
+				try { rAction(); } catch (Exception e) { Debug.LogException(e); }
+			}
 		}
 	}
 }
