@@ -61,7 +61,7 @@ public static class Program
             case "tap": Find(strArg).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
             case "press": Find(strArg).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); break;
             case "release": Find(strArg).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver); break;
-            case "type": Find(strArg).GetComponent<UIInput>().value = strWords.Length > 2 ? strWords[2] : ""; break;
+            case "type": (Find(strArg).GetComponent<UIInput>() ?? throw new ArgumentException(strArg + " takes no text")).value = strWords.Length > 2 ? strWords[2] : ""; break;
             case "stick": Stick(strArg); break;
             case "pause": Engine.SendToAll("OnApplicationPause", true); break;
             case "key":
