@@ -71,12 +71,13 @@ namespace UnityEngine
             return default;
         }
 
-        internal IEnumerable<GameObject> Subtree(bool bInactive)
+        // The object searched from is always included; below it, inactive children only on request.
+        internal IEnumerable<GameObject> Subtree(bool bInactive, bool bRoot = true)
         {
-            if (!bInactive && !(m_bPrefab ? m_bActive : activeInHierarchy)) yield break;
+            if (!bInactive && !bRoot && !m_bActive) yield break;
             yield return this;
             foreach (Transform t in m_rTransform.m_rChildren.ToArray())
-                foreach (GameObject g in t.gameObject.Subtree(bInactive)) yield return g;
+                foreach (GameObject g in t.gameObject.Subtree(bInactive, false)) yield return g;
         }
 
         public void SendMessage(string strMethod) => SendMessage(strMethod, null, SendMessageOptions.RequireReceiver);
