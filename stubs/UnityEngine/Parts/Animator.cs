@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Animator: plays one clip of its controller at a time (the first clip is
 // the default state), advances it by Time.deltaTime and sends each AnimationEvent whose time it
 // passes with SendMessage. Looping clips loop; others hold at their end. Fades are instant.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,6 +37,8 @@ namespace UnityEngine
             m_fTime = fTime;
             m_bStart = true;
         }
+
+        protected internal override string ScreenText() => FormattableString.Invariant($"clip={m_rClip?.name} at {transform.position.x:0.##},{transform.position.y:0.##},{transform.position.z:0.##}");
 
         protected internal override void EngineTick()
         {
