@@ -173,7 +173,7 @@ public class PanelFriend : PanelBase
         {
             if(iFriendCount >= rRecord.Value.Friend)
             {
-                return rRecord.Value.Reward;
+                return rRecord.Key;
             }
         }
         return -1;

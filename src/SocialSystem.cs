@@ -130,7 +130,7 @@ public class SocialSystem : Singleton<SocialSystem>
 		}
 
 		// 유저 데이터.
-		if(string.IsNullOrEmpty(PlayerPrefs.GetString("Id")) == true)
+		if(string.IsNullOrEmpty(Singleton<EncryptPrefs>.Ref.GetString("Id")) == true)
 		{
 			Singleton<EncryptPrefs>.Ref.SetInt("Login", 0);
 			Singleton<EncryptPrefs>.Ref.SetString("Id", strId);

@@ -2,7 +2,7 @@
 // Plugins/Facebook/user.json beside the program (id, email, name, friends with id, name and picture
 // URL). FB.API answers the Graph paths the game asks: "/{me|id}?fields=...", "/{me|id}/picture"
 // (or a friend's picture URL) with a blank texture, "/me/invitable_friends?limit=n". Answers come
-// on the next frame.
+// on the next frame. A sign-in is kept in persistentDataPath, so Init restores it on the next start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +46,7 @@ namespace Facebook.Unity
 
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
+		static string TokenFile => Path.Combine(Application.persistentDataPath, "facebook-token");
 
 		static FB() { Engine.OnReset += () => { IsInitialized = IsLoggedIn = false; s_rUser = null; }; }
 
@@ -54,12 +55,14 @@ namespace Facebook.Unity
 			string strFile = Path.Combine(AppContext.BaseDirectory, "Plugins", "Facebook", "user.json");
 			s_rUser = File.Exists(strFile) ? Json.Deserialize(File.ReadAllText(strFile)) as Dictionary<string, object> : null;
 			IsInitialized = s_rUser != null;
+			IsLoggedIn = IsInitialized && File.Exists(TokenFile);
 			NextFrame.Add(() => onInitComplete?.Invoke());
 		}
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
 			IsLoggedIn = IsInitialized;
+			if (IsLoggedIn) { File.WriteAllText(TokenFile, (string)s_rUser["id"]); }
 			Answer(callback, IsLoggedIn ? new Result() : new Result { Error = "FB.Init() has not succeeded" });
 		}
 
