@@ -97,11 +97,11 @@ public class CompMove : CompBase
     }
 
     /// <summary>
-    /// rParam is a Vector3 added to the velocity.
+    /// rParam is a Vector3 nudge that moves the actor at once, so a grounded one leaves the floor.
     /// </summary>
     public void Push(object rParam)
     {
-        m_rVelocity += (Vector3)rParam;
+        m_rController.Move((Vector3)rParam);
     }
     #endregion
 }
