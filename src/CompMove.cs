@@ -97,7 +97,7 @@ public class CompMove : CompBase
     }
 
     /// <summary>
-    /// rParam is a Vector3 the actor is moved by at once, so a nudge up lifts it off the floor.
+    /// rParam is a Vector3 nudge that moves the actor at once, so a grounded one leaves the floor.
     /// </summary>
     public void Push(object rParam)
     {
