@@ -15,7 +15,6 @@ namespace UnityEngine
         public Transform transform => m_rGameObject.transform;
         public override string name { get => m_rGameObject.name; set => m_rGameObject.name = value; }
         public string tag { get => m_rGameObject.tag; set => m_rGameObject.tag = value; }
-        public bool CompareTag(string strTag) => m_rGameObject.tag == strTag;
 
         public Component GetComponent(Type rType) => m_rGameObject.GetComponent(rType);
         public Component GetComponent(string strType) => m_rGameObject.GetComponent(strType);
@@ -24,13 +23,9 @@ namespace UnityEngine
         public Component[] GetComponents(Type rType) => m_rGameObject.GetComponents(rType);
         public T GetComponentInChildren<T>(bool bInactive = false) => m_rGameObject.GetComponentInChildren<T>(bInactive);
         public T[] GetComponentsInChildren<T>(bool bInactive = false) => m_rGameObject.GetComponentsInChildren<T>(bInactive);
-        public Component GetComponentInChildren(Type rType, bool bInactive = false) => m_rGameObject.GetComponentInChildren(rType, bInactive);
-        public Component[] GetComponentsInChildren(Type rType, bool bInactive = false) => m_rGameObject.GetComponentsInChildren(rType, bInactive);
-        public T GetComponentInParent<T>() => m_rGameObject.GetComponentInParent<T>();
         public void SendMessage(string strMethod) => m_rGameObject.SendMessage(strMethod);
         public void SendMessage(string strMethod, SendMessageOptions eOptions) => m_rGameObject.SendMessage(strMethod, eOptions);
         public void SendMessage(string strMethod, object rArg, SendMessageOptions eOptions = SendMessageOptions.RequireReceiver) => m_rGameObject.SendMessage(strMethod, rArg, eOptions);
-        public void BroadcastMessage(string strMethod, object rArg = null, SendMessageOptions eOptions = SendMessageOptions.RequireReceiver) => m_rGameObject.BroadcastMessage(strMethod, rArg, eOptions);
 
         // Contract 2: engine-internal work each frame, for every enabled component on an active object.
         protected internal virtual void EngineTick() { }
@@ -46,32 +41,22 @@ namespace UnityEngine
             get => m_bEnabled;
             set { if (m_bEnabled == value) return; m_bEnabled = value; if (m_bAwoken) Engine.ChangeEnabled(this); }
         }
-        public bool isActiveAndEnabled => m_bEnabled && m_rGameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator rRoutine) => Engine.StartCoroutine(this, rRoutine, null);
-        public Coroutine StartCoroutine(string strMethod) => StartCoroutine(strMethod, null);
-        public Coroutine StartCoroutine(string strMethod, object rArg)
+        public Coroutine StartCoroutine(IEnumerator rRoutine) => Engine.StartCoroutine(this, rRoutine);
+        public Coroutine StartCoroutine(string strMethod)
         {
-            MethodInfo m = Engine.FindMethod(GetType(), strMethod, rArg);
+            MethodInfo m = Engine.FindMethod(GetType(), strMethod, null);
             if (m == null) { Debug.LogError($"Coroutine '{strMethod}' couldn't be started!"); return null; }
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { rArg }), strMethod);
+            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(string strMethod) => Engine.s_rCoroutines.ForEach(c => { if (c.m_rOwner == this && c.m_strName == strMethod) c.m_bDone = true; });
-        public void StopCoroutine(IEnumerator rRoutine) => Engine.s_rCoroutines.ForEach(c => { if (c.m_rOwner == this && c.m_rStack.Contains(rRoutine)) c.m_bDone = true; });
-        public void StopCoroutine(Coroutine rCoroutine) { if (rCoroutine != null) rCoroutine.m_bDone = true; }
-        public void StopAllCoroutines() => Engine.s_rCoroutines.ForEach(c => { if (c.m_rOwner == this) c.m_bDone = true; });
 
         public void Invoke(string strMethod, float fTime) => Engine.s_rInvokes.Add(new Engine.Invocation { m_rOwner = this, m_strName = strMethod, m_dDue = Engine.s_dTime + fTime, m_fRate = -1f });
         public void InvokeRepeating(string strMethod, float fTime, float fRate) => Engine.s_rInvokes.Add(new Engine.Invocation { m_rOwner = this, m_strName = strMethod, m_dDue = Engine.s_dTime + fTime, m_fRate = fRate });
-        public void CancelInvoke() => Engine.s_rInvokes.ForEach(i => { if (i.m_rOwner == this) i.m_bDone = true; });
         public void CancelInvoke(string strMethod) => Engine.s_rInvokes.ForEach(i => { if (i.m_rOwner == this && i.m_strName == strMethod) i.m_bDone = true; });
-        public bool IsInvoking(string strMethod) => Engine.s_rInvokes.Any(i => i.m_rOwner == this && i.m_strName == strMethod && !i.m_bDone);
-        public bool IsInvoking() => Engine.s_rInvokes.Any(i => i.m_rOwner == this && !i.m_bDone);
 
-        public static void print(object rMessage) => Debug.Log(rMessage);
     }
 
     public class YieldInstruction { }
@@ -85,7 +70,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_rOwner;
-        internal string m_strName;
         internal readonly Stack<IEnumerator> m_rStack = new Stack<IEnumerator>();
         internal bool m_bDone;
         internal object m_rWait;

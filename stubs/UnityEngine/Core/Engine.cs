@@ -16,7 +16,6 @@ namespace UnityEngine
         const float STEP = 1f / 60f;
         internal static readonly List<GameObject> s_rObjects = new List<GameObject>();
         internal static readonly List<Object> s_rDestroy = new List<Object>();
-        internal static readonly List<(Object, double)> s_rDelayedDestroy = new List<(Object, double)>();
         internal static readonly List<Coroutine> s_rCoroutines = new List<Coroutine>();
         internal static readonly List<Invocation> s_rInvokes = new List<Invocation>();
         internal static double s_dTime, s_dUnscaledTime;
@@ -33,12 +32,11 @@ namespace UnityEngine
         public static void Boot(string strScene)
         {
             foreach (GameObject g in s_rObjects) { g.m_bDestroyed = true; g.m_rComps.ForEach(c => c.m_bDestroyed = true); }
-            s_rObjects.Clear(); s_rDestroy.Clear(); s_rDelayedDestroy.Clear(); s_rCoroutines.Clear(); s_rInvokes.Clear();
+            s_rObjects.Clear(); s_rDestroy.Clear(); s_rCoroutines.Clear(); s_rInvokes.Clear();
             s_dTime = s_dUnscaledTime = 0; s_iFrame = s_iSuspend = s_iPrefabLoad = 0; s_strPendingScene = null; Quit = false;
             Time.timeScale = 1f; Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Random.s_rRandom = new System.Random(SEED);
-            PlayerPrefs.Reset(); Resources.s_rCache.Clear(); SceneManager.Reset();
-            Input.s_rHeld.Clear(); Input.s_rDown.Clear(); Input.s_rUp.Clear();
+            PlayerPrefs.Reset(); Resources.s_rCache.Clear(); Input.s_rHeld.Clear();
             OnReset?.Invoke();
             LoadSceneNow(strScene);
         }
@@ -58,7 +56,7 @@ namespace UnityEngine
                 if (c.m_bStarted || !c.m_bLive) continue;
                 c.m_bStarted = true;
                 MethodInfo m = FindMethod(c.GetType(), "Start", null);
-                if (m != null && Invoke(c, m, null) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, "Start");
+                if (m != null && Invoke(c, m, null) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
             }
             foreach (Component c in Live()) if (c.m_bStarted && c.m_bLive) Call(c, "Update");
             RunCoroutines();
@@ -67,10 +65,8 @@ namespace UnityEngine
             foreach (Component c in Live())
                 if (c.m_bLive) try { c.EngineTick(); } catch (Exception e) { Debug.LogException(e); }
             foreach (Component c in Live()) if (c.m_bStarted && c.m_bLive) Call(c, "LateUpdate");
-            foreach (var d in s_rDelayedDestroy.Where(d => d.Item2 <= s_dTime + 1e-6).ToArray()) { s_rDelayedDestroy.Remove(d); s_rDestroy.Add(d.Item1); }
             while (s_rDestroy.Count > 0) { Object[] a = s_rDestroy.ToArray(); s_rDestroy.Clear(); foreach (Object o in a) DestroyNow(o); }
             if (s_strPendingScene != null) { string s = s_strPendingScene; s_strPendingScene = null; LoadSceneNow(s); }
-            Input.s_rDown.Clear(); Input.s_rUp.Clear();
         }
 
         static List<Component> Live() => s_rObjects.ToArray().SelectMany(g => g.m_rComps.ToArray()).Where(c => c.m_bLive).ToList();
@@ -104,7 +100,6 @@ namespace UnityEngine
             if (!File.Exists(strFile)) { Debug.LogError($"Scene '{strName}' couldn't be loaded: no {strFile}"); return; }
             s_strScene = strName;
             Loader.LoadScene(strFile);
-            SceneManager.Loaded();
         }
 
         // Awake (once) and OnEnable for a component on an active object.
@@ -170,7 +165,7 @@ namespace UnityEngine
             s_rInvokes.ForEach(i => { if (i.m_rOwner == c) i.m_bDone = true; });
         }
 
-        internal static Object Instantiate(Object rOriginal, Transform rParent, Vector3? vPos, Quaternion? qRot)
+        internal static Object Instantiate(Object rOriginal)
         {
             GameObject src = rOriginal as GameObject ?? (rOriginal as Component)?.gameObject;
             if (src == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -180,8 +175,6 @@ namespace UnityEngine
             {
                 clone = src.m_rSource != null ? Loader.Build(src.m_rSource) : CloneLive(src);
                 clone.name = src.name + "(Clone)";
-                if (rParent != null) clone.transform.SetParent(rParent, vPos.HasValue);
-                if (vPos.HasValue) { clone.transform.position = vPos.Value; clone.transform.rotation = qRot.Value; }
             }
             finally { s_iSuspend--; }
             if (clone.activeInHierarchy) Activate(clone);
@@ -194,7 +187,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject Copy(GameObject s, Transform rParent)
             {
-                var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, m_bActive = s.m_bActive };
+                var g = new GameObject(s.name) { tag = s.tag, m_bActive = s.m_bActive };
                 g.transform.localPosition = s.transform.localPosition; g.transform.localRotation = s.transform.localRotation; g.transform.localScale = s.transform.localScale;
                 if (rParent != null) g.transform.SetParent(rParent, false);
                 map[s] = g; map[s.transform] = g.transform;
@@ -223,11 +216,11 @@ namespace UnityEngine
             return clone;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e, string strName)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e)
         {
             if (e == null) return null;
             if (!mb.gameObject.activeInHierarchy) { Debug.LogError($"Coroutine couldn't be started because the game object '{mb.name}' is inactive!"); return null; }
-            var co = new Coroutine { m_rOwner = mb, m_strName = strName };
+            var co = new Coroutine { m_rOwner = mb };
             co.m_rStack.Push(e);
             s_rCoroutines.Add(co);
             Step(co);

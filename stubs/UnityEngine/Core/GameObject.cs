@@ -16,21 +16,18 @@ namespace UnityEngine
         Transform m_rTransform;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string strName, params Type[] rTypes)
+        public GameObject(string strName)
         {
             name = strName;
             m_bPrefab = Engine.s_iPrefabLoad > 0;
             if (!m_bPrefab) Engine.s_rObjects.Add(this);
             m_rTransform = new Transform { m_rGameObject = this };
             m_rComps.Add(m_rTransform);
-            foreach (Type t in rTypes) AddComponent(t);
         }
 
         public Transform transform => m_rTransform;
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public bool CompareTag(string strTag) => tag == strTag;
         public bool activeSelf => m_bActive;
         public bool activeInHierarchy => m_bActive && !m_bDestroyed && (m_rTransform.parent == null || m_rTransform.parent.gameObject.activeInHierarchy);
 
@@ -62,15 +59,6 @@ namespace UnityEngine
         public Component[] GetComponents(Type rType) => m_rComps.Where(c => rType.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>(bool bInactive = false) => GetComponentsInChildren<T>(bInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool bInactive = false) => Subtree(bInactive).SelectMany(g => g.m_rComps.OfType<T>()).ToArray();
-        public Component GetComponentInChildren(Type rType, bool bInactive = false) => Subtree(bInactive).Select(g => g.GetComponent(rType)).FirstOrDefault(c => c != null);
-        public Component[] GetComponentsInChildren(Type rType, bool bInactive = false) => Subtree(bInactive).SelectMany(g => g.GetComponents(rType)).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_rTransform; t != null; t = t.parent)
-                if (t.gameObject.activeInHierarchy || m_bPrefab) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
-
         internal IEnumerable<GameObject> Subtree(bool bInactive)
         {
             if (!bInactive && !(m_bPrefab ? m_bActive : activeInHierarchy)) yield break;
@@ -90,11 +78,6 @@ namespace UnityEngine
             if (!bFound && eOptions == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {strMethod} has no receiver on {name}!");
         }
-        public void BroadcastMessage(string strMethod, object rArg = null, SendMessageOptions eOptions = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in Subtree(false).ToArray()) g.SendMessage(strMethod, rArg, SendMessageOptions.DontRequireReceiver);
-        }
-
         public static GameObject Find(string strName)
         {
             foreach (GameObject g in Engine.s_rObjects.ToArray())
@@ -108,8 +91,5 @@ namespace UnityEngine
             string p = t.Path();
             return strName[0] == '/' ? p == strName.Substring(1) : p == strName || p.EndsWith("/" + strName);
         }
-        public static GameObject FindWithTag(string strTag) => FindGameObjectsWithTag(strTag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string strTag) => FindWithTag(strTag);
-        public static GameObject[] FindGameObjectsWithTag(string strTag) => Engine.s_rObjects.Where(g => g.activeInHierarchy && g.tag == strTag).ToArray();
     }
 }

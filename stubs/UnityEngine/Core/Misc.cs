@@ -7,8 +7,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time => (float)Engine.s_dTime;
-        public static float unscaledTime => (float)Engine.s_dUnscaledTime;
-        public static float realtimeSinceStartup => (float)Engine.s_dUnscaledTime;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -26,16 +24,11 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object rMessage) => Console.WriteLine(rMessage);
-        public static void Log(object rMessage, Object rContext) => Console.WriteLine(rMessage);
-        public static void LogFormat(string strFormat, params object[] rArgs) => Console.WriteLine(strFormat, rArgs);
         public static void LogWarning(object rMessage) => Console.Error.WriteLine("Warning: " + rMessage);
-        public static void LogWarning(object rMessage, Object rContext) => LogWarning(rMessage);
         public static void LogError(object rMessage) => Console.Error.WriteLine("Error: " + rMessage);
-        public static void LogError(object rMessage, Object rContext) => LogError(rMessage);
         public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -50,8 +43,6 @@ namespace UnityEngine
             }
         }
         public static string bundleIdentifier => "com.example.game";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
         public static void Quit() { Engine.Quit = true; Engine.SendToAll("OnApplicationQuit", null); }
     }
 
@@ -68,23 +59,15 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        None = 0, Return = 13, Escape = 27, Space = 32,
     }
 
     public static class Input
     {
-        internal static readonly System.Collections.Generic.HashSet<KeyCode> s_rHeld = new(), s_rDown = new(), s_rUp = new();
+        internal static readonly System.Collections.Generic.HashSet<KeyCode> s_rHeld = new();
         public static bool GetKey(KeyCode k) => s_rHeld.Contains(k);
-        public static bool GetKeyDown(KeyCode k) => s_rDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => s_rUp.Contains(k);
-        // For the Player: press (true) or release (false) a key; Down/Up hold for the next frame.
-        public static void SetKey(KeyCode k, bool bDown)
-        {
-            if (bDown ? s_rHeld.Add(k) : s_rHeld.Remove(k)) (bDown ? s_rDown : s_rUp).Add(k);
-        }
+        // For the Player: press (true) or release (false) a key.
+        public static void SetKey(KeyCode k, bool bDown) { if (bDown) s_rHeld.Add(k); else s_rHeld.Remove(k); }
     }
 
     public class TextAsset : Object
@@ -104,5 +87,4 @@ namespace UnityEngine
     public sealed class ExecuteInEditMode : Attribute { }
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string strMenu) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 }

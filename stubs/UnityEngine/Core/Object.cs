@@ -12,36 +12,26 @@ namespace UnityEngine
         public virtual string name { get => m_strName; set => m_strName = value; }
 
         public static void Destroy(Object rObject) { if (rObject) Engine.s_rDestroy.Add(rObject); }
-        public static void Destroy(Object rObject, float fDelay) { if (fDelay <= 0f) Destroy(rObject); else Engine.s_rDelayedDestroy.Add((rObject, Engine.s_dTime + fDelay)); }
-        public static void DestroyImmediate(Object rObject) => Engine.DestroyNow(rObject);
         public static void DontDestroyOnLoad(Object rObject)
         {
             GameObject rGo = rObject as GameObject ?? (rObject as Component)?.gameObject;
             if (rGo) rGo.transform.root.gameObject.m_bKeep = true;
         }
 
-        public static Object Instantiate(Object rOriginal) => Engine.Instantiate(rOriginal, null, null, null);
-        public static Object Instantiate(Object rOriginal, Transform rParent) => Engine.Instantiate(rOriginal, rParent, null, null);
-        public static Object Instantiate(Object rOriginal, Vector3 vPos, Quaternion qRot) => Engine.Instantiate(rOriginal, null, vPos, qRot);
-        public static Object Instantiate(Object rOriginal, Vector3 vPos, Quaternion qRot, Transform rParent) => Engine.Instantiate(rOriginal, rParent, vPos, qRot);
-        public static T Instantiate<T>(T rOriginal) where T : Object => (T)Engine.Instantiate(rOriginal, null, null, null);
-        public static T Instantiate<T>(T rOriginal, Transform rParent) where T : Object => (T)Engine.Instantiate(rOriginal, rParent, null, null);
-        public static T Instantiate<T>(T rOriginal, Vector3 vPos, Quaternion qRot) where T : Object => (T)Engine.Instantiate(rOriginal, null, vPos, qRot);
+        public static Object Instantiate(Object rOriginal) => Engine.Instantiate(rOriginal);
 
         public static Object[] FindObjectsOfType(Type rType) =>
             Engine.s_rObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.m_rComps).Where(c => rType.IsInstanceOfType(c)).ToArray<Object>();
         public static Object FindObjectOfType(Type rType) => FindObjectsOfType(rType).FirstOrDefault();
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
-        public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
         static bool IsNull(Object o) => o is null || o.m_bDestroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object rObj ? this == rObj : o is null && IsNull(this);
-        public override int GetHashCode() => GetInstanceID();
+        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => $"{name} ({GetType().FullName})";
     }
 }

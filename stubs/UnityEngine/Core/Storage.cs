@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's PlayerPrefs (a file under persistentDataPath) and Resources (Assets/Resources beside the program).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -21,22 +20,17 @@ namespace UnityEngine
                 s_rPrefs = new Dictionary<string, object>();
                 if (File.Exists(FilePath))
                     foreach (XElement e in XElement.Load(FilePath).Elements())
-                        s_rPrefs[(string)e.Attribute("key")] = e.Name.LocalName == "int" ? int.Parse(e.Value)
-                            : e.Name.LocalName == "float" ? float.Parse(e.Value, CultureInfo.InvariantCulture) : e.Value;
+                        s_rPrefs[(string)e.Attribute("key")] = e.Name.LocalName == "int" ? int.Parse(e.Value) : e.Value;
                 return s_rPrefs;
             }
         }
         static void Set(string strKey, object rValue) { Prefs[strKey] = rValue; Save(); }
-        public static void Save() => new XElement("Prefs", Prefs.Select(p => new XElement(p.Value is int ? "int" : p.Value is float ? "float" : "string",
-            new XAttribute("key", p.Key), Convert.ToString(p.Value, CultureInfo.InvariantCulture)))).Save(FilePath);
+        static void Save() => new XElement("Prefs", Prefs.Select(p => new XElement(p.Value is int ? "int" : "string",
+            new XAttribute("key", p.Key), p.Value))).Save(FilePath);
         public static bool HasKey(string strKey) => Prefs.ContainsKey(strKey);
-        public static void DeleteKey(string strKey) { if (Prefs.Remove(strKey)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void SetInt(string strKey, int iValue) => Set(strKey, iValue);
-        public static void SetFloat(string strKey, float fValue) => Set(strKey, fValue);
         public static void SetString(string strKey, string strValue) => Set(strKey, strValue ?? "");
         public static int GetInt(string strKey, int iDefault = 0) => Prefs.TryGetValue(strKey, out object o) && o is int i ? i : iDefault;
-        public static float GetFloat(string strKey, float fDefault = 0f) => Prefs.TryGetValue(strKey, out object o) && o is float f ? f : fDefault;
         public static string GetString(string strKey, string strDefault = "") => Prefs.TryGetValue(strKey, out object o) && o is string s ? s : strDefault;
     }
 
@@ -45,8 +39,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> s_rCache = new Dictionary<string, Object>();
         internal static string AssetsPath => Path.Combine(AppContext.BaseDirectory, "Assets");
 
-        public static T Load<T>(string strPath) where T : Object => Load(strPath) as T;
-        public static Object Load(string strPath, Type rType) { Object o = Load(strPath); return rType.IsInstanceOfType(o) ? o : null; }
         public static Object Load(string strPath)
         {
             if (s_rCache.TryGetValue(strPath, out Object rCached) && rCached) return rCached;

@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine.Transform: hierarchy and local/world position, rotation and scale (TRS composition).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_rParent;
         internal readonly List<Transform> m_rChildren = new List<Transform>();
@@ -35,9 +34,6 @@ namespace UnityEngine
         public Transform root => m_rParent == null ? this : m_rParent.root;
         public int childCount => m_rChildren.Count;
         public Transform GetChild(int i) => m_rChildren[i];
-        public IEnumerator GetEnumerator() => m_rChildren.ToArray().GetEnumerator();
-        public bool IsChildOf(Transform t) => this == t || m_rParent != null && m_rParent.IsChildOf(t);
-        public void SetAsLastSibling() { if (m_rParent != null) { m_rParent.m_rChildren.Remove(this); m_rParent.m_rChildren.Add(this); } }
         public Transform Find(string strPath)
         {
             Transform t = this;
@@ -58,11 +54,7 @@ namespace UnityEngine
             set => localRotation = m_rParent == null ? value : Quaternion.Inverse(m_rParent.rotation) * value;
         }
         public Vector3 lossyScale => m_rParent == null ? localScale : Vector3.Scale(m_rParent.lossyScale, localScale);
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -76,9 +68,6 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public void Translate(Vector3 d) => position += rotation * d;
-        public void LookAt(Transform t) => LookAt(t.position, Vector3.up);
-        public void LookAt(Vector3 vTarget) => LookAt(vTarget, Vector3.up);
         public void LookAt(Vector3 vTarget, Vector3 vUp) { Vector3 f = vTarget - position; if (f.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(f, vUp); }
     }
 }
