@@ -59,12 +59,13 @@ namespace UnityEngine
         public Component[] GetComponents(Type rType) => m_rComps.Where(c => rType.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>(bool bInactive = false) => GetComponentsInChildren<T>(bInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool bInactive = false) => Subtree(bInactive).SelectMany(g => g.m_rComps.OfType<T>()).ToArray();
-        internal IEnumerable<GameObject> Subtree(bool bInactive)
+        // The object searched from is always included; below it, inactive children only on request.
+        internal IEnumerable<GameObject> Subtree(bool bInactive, bool bRoot = true)
         {
-            if (!bInactive && !(m_bPrefab ? m_bActive : activeInHierarchy)) yield break;
+            if (!bInactive && !bRoot && !m_bActive) yield break;
             yield return this;
             foreach (Transform t in m_rTransform.m_rChildren.ToArray())
-                foreach (GameObject g in t.gameObject.Subtree(bInactive)) yield return g;
+                foreach (GameObject g in t.gameObject.Subtree(bInactive, false)) yield return g;
         }
 
         public void SendMessage(string strMethod) => SendMessage(strMethod, null, SendMessageOptions.RequireReceiver);
