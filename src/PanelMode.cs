@@ -25,7 +25,7 @@ public class PanelMode : PanelBase {
 		else {
 			GameObject rPanelMessage = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
 			rPanelMessage.GetComponent<PanelMessage>().SetParam(ScriptHelper.GetLocalizeById(12), delegate {
-				GameObject rPanelStore = Singleton<PanelPool>.Ref.Get("PanelStore");
+				GameObject rPanelStore = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelStore");
 				rPanelStore.GetComponent<PanelStore>().SetParam(PanelStore.Token);
 			});
 		}
@@ -51,7 +51,7 @@ public class PanelMode : PanelBase {
 		else {
 			GameObject rPanelMessage = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
 			rPanelMessage.GetComponent<PanelMessage>().SetParam(ScriptHelper.GetLocalizeById(12), delegate {
-				GameObject rPanelStore = Singleton<PanelPool>.Ref.Get("PanelStore");
+				GameObject rPanelStore = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelStore");
 				rPanelStore.GetComponent<PanelStore>().SetParam(PanelStore.Token);
 			});
 		}
@@ -75,7 +75,7 @@ public class PanelMode : PanelBase {
 		else {
 			GameObject rPanelMessage = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
 			rPanelMessage.GetComponent<PanelMessage>().SetParam(ScriptHelper.GetLocalizeById(12), delegate {
-				GameObject rPanelStore = Singleton<PanelPool>.Ref.Get("PanelStore");
+				GameObject rPanelStore = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelStore");
 				rPanelStore.GetComponent<PanelStore>().SetParam(PanelStore.Token);
 			});
 		}
@@ -90,7 +90,7 @@ public class PanelMode : PanelBase {
 		else {
 			GameObject rPanelMessage = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
 			rPanelMessage.GetComponent<PanelMessage>().SetParam(ScriptHelper.GetLocalizeById(12), delegate {
-				GameObject rPanelStore = Singleton<PanelPool>.Ref.Get("PanelStore");
+				GameObject rPanelStore = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelStore");
 				rPanelStore.GetComponent<PanelStore>().SetParam(PanelStore.Token);
 			});
 		}

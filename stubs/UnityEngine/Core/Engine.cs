@@ -53,12 +53,16 @@ namespace UnityEngine
             s_iFrame++;
             Time.unscaledDeltaTime = STEP; Time.deltaTime = STEP * Time.timeScale;
             s_dTime += Time.deltaTime; s_dUnscaledTime += STEP;
-            foreach (Component c in Live())
+            for (bool bMore = true; bMore;) // components added during Start start in the same frame
             {
-                if (c.m_bStarted || !c.m_bLive) continue;
-                c.m_bStarted = true;
-                MethodInfo m = FindMethod(c.GetType(), "Start", null);
-                if (m != null && Invoke(c, m, null) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, "Start");
+                bMore = false;
+                foreach (Component c in Live())
+                {
+                    if (c.m_bStarted || !c.m_bLive) continue;
+                    c.m_bStarted = bMore = true;
+                    MethodInfo m = FindMethod(c.GetType(), "Start", null);
+                    if (m != null && Invoke(c, m, null) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, "Start");
+                }
             }
             foreach (Component c in Live()) if (c.m_bStarted && c.m_bLive) Call(c, "Update");
             RunCoroutines();

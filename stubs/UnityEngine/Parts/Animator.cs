@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Animator: plays one clip of its controller at a time (the first clip is
 // the default state), advances it by Time.deltaTime and sends each AnimationEvent whose time it
 // passes with SendMessage. Looping clips loop; others hold at their end. Fades are instant.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,8 +38,11 @@ namespace UnityEngine
             m_bStart = true;
         }
 
+        protected internal override string ScreenText() => FormattableString.Invariant($"clip={m_rClip?.name} at {transform.position.x:0.##},{transform.position.y:0.##},{transform.position.z:0.##}");
+
         protected internal override void EngineTick()
         {
+            if (!m_bStarted) return; // as in Unity, scripts have had Start before the first events
             if (m_rClip == null)
             {
                 if (m_rController == null || m_rController.m_arrClips.Length == 0) return;
