@@ -42,6 +42,7 @@ namespace UnityEngine
 
         protected internal override void EngineTick()
         {
+            if (!m_bStarted) return; // as in Unity, scripts have had Start before the first events
             if (m_rClip == null)
             {
                 if (m_rController == null || m_rController.m_arrClips.Length == 0) return;
