@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static CompParam.ParamType;
 
 public class FightTests
 {
@@ -43,11 +44,11 @@ public class FightTests
         Assert.Contains("Attack_A_02", rAnims);
         Assert.True(P.GetComponent<CompScore>(CompType.eScore).TotalScore > 0);
         Assert.Contains(rNpcAnims, s => s.StartsWith("Attack_"));
-        float fFp = Param(P, CompParam.ParamType.eFp);
+        float fFp = Param(P, eFp);
         Assert.True(fFp >= 100);
         Game.Run("wait 1\nstick Down\nstick RightDown\nstick Right\ntap S");
         Assert.Equal("Hadoken", rAnims[^1]);
-        Assert.Equal(fFp - 100, Param(P, CompParam.ParamType.eFp));
+        Assert.Equal(fFp - 100, Param(P, eFp));
         rNpcAnims.Clear();
         Game.Run("stick None\nwait 0.35");
         string strScreen = Game.Screen();
@@ -61,7 +62,7 @@ public class FightTests
         Until(RoundType.eRound);
         Assert.Contains("RoundFont2", Game.Screen("Round(Clone)"));
         Until(RoundType.eFight);
-        Assert.Equal(1000, Param(T, CompParam.ParamType.eHp));
+        Assert.Equal(1000, Param(T, eHp));
     }
 
     [Fact]
@@ -72,10 +73,12 @@ public class FightTests
         Assert.DoesNotContain("Digit", Game.Screen("PanelTimer"));
         Game.Run("wait 5");
         Assert.Equal("Idle", Anim(T));
-        Assert.Equal(1000, Param(P, CompParam.ParamType.eHp));
-        Game.Run("stick Right\nwait 1\nstick None\ntap A\nwait 0.15");
+        Assert.Equal(1000, Param(P, eHp));
+        Game.Run("stick Right\nwait 1\nstick None");
+        Assert.Equal((P.transform.position.x + T.transform.position.x) / 2, Camera.main.transform.position.x, 2);
+        Game.Run("tap A\nwait 0.15");
         Assert.Equal("Reaction_Hit_00", Anim(T));
-        Assert.Equal(960, Param(T, CompParam.ParamType.eHp));
+        Assert.Equal(960, Param(T, eHp));
     }
 
     [Fact]
@@ -91,10 +94,10 @@ public class FightTests
         const string strHadoken = "stick Down\nstick RightDown\nstick Right\ntap S";
         Game.Run(strHadoken + "\nstick None\nwait 1.5");
         Assert.DoesNotContain("Hadoken", rAnims);
-        Send("CompParam.Add", P, new object[] { CompParam.ParamType.eFp, 100f });
+        Send("CompParam.Add", P, new object[] { eFp, 100f });
         Game.Run(strHadoken);
         Assert.Equal("Hadoken", rAnims[^1]);
-        Assert.Equal(0, Param(P, CompParam.ParamType.eFp));
+        Assert.Equal(0, Param(P, eFp));
     }
 
     static string Hit(string strAnim, string strTargetAnim, float fDist = 1f)
@@ -115,17 +118,17 @@ public class FightTests
         Assert.Equal("Idle", Hit("Attack_A_00", "Idle", 2f));
         Assert.Equal("Idle", Hit("Attack_A_00", "Idle", -1f));
         Assert.Equal("Reaction_Hit_00", Hit("Attack_A_00", "Idle"));
-        Assert.Equal(960, Param(T, CompParam.ParamType.eHp));
+        Assert.Equal(960, Param(T, eHp));
         Assert.Equal("Idle_Sit", Hit("Attack_Sit_A", "Idle_Sit"));
         Assert.Equal("Reaction_Sit_00", Hit("Attack_A_00", "Idle_Sit"));
         Assert.Equal("Reaction_Block_Sit_00", Hit("Attack_A_00", "Block_Sit"));
         Assert.Equal("Reaction_Sit_01", Hit("Attack_Jump_A", "Block_Sit"));
         Assert.Equal("Reaction_Block_00", Hit("Attack_A_00", "Block"));
         Assert.Equal("Reaction_Trip", Hit("Attack_Sit_B", "Block"));
-        float fHp = Param(T, CompParam.ParamType.eHp);
+        float fHp = Param(T, eHp);
         Singleton<RoundData>.Ref.AutoBlock = true;
         Assert.Equal("Reaction_Block_00", Hit("Attack_A_00", "Idle"));
-        Assert.Equal(fHp, Param(T, CompParam.ParamType.eHp));
+        Assert.Equal(fHp, Param(T, eHp));
         Assert.Equal("Reaction_Hit_00", Hit("Attack_Sit_A", "Idle"));
         Assert.Equal("Reaction_Hit_00_00", CombatHelper.Reaction(ActionType.eHit0, ReactionType.eStand, "Reaction_Hit_00", false));
         Assert.Equal("Reaction_Air_00", CombatHelper.Reaction(ActionType.eHit2, ReactionType.eAir, "Idle", false));
@@ -145,7 +148,7 @@ public class FightTests
         Assert.False(Condition("Condition_Range", "2.5", "2"));
         Assert.True(Condition("Condition_Range", "3.5", "2"));
         Assert.False(Condition("Condition_Param", "eFp", "50"));
-        Send("CompParam.Add", T, new object[] { CompParam.ParamType.eFp, 60f });
+        Send("CompParam.Add", T, new object[] { eFp, 60f });
         Assert.True(Condition("Condition_Param", "eFp", "50"));
         Assert.True(Condition("Condition_AnimName", "Block", "Idle"));
         Assert.False(Condition("Condition_TargetState", "eAction"));
@@ -168,8 +171,8 @@ public class FightTests
     {
         Until(RoundType.eFight);
         Singleton<RoundData>.Ref.NpcBehave = false;
-        Send("CompParam.Sub", P, new object[] { CompParam.ParamType.eHp, fPlayerDamage });
-        Send("CompParam.Sub", T, new object[] { CompParam.ParamType.eHp, fTargetDamage });
+        Send("CompParam.Sub", P, new object[] { eHp, fPlayerDamage });
+        Send("CompParam.Sub", T, new object[] { eHp, fTargetDamage });
         if (fTargetDamage < 1000) { Singleton<RoundData>.Ref.TimeCount = 0; }
         Game.Run("wait 1.1");
         Assert.Equal(RoundType.eOver, Singleton<RoundData>.Ref.Round);
