@@ -3,8 +3,6 @@
 // enabled non-trigger colliders, sending OnControllerColliderHit for each collider that stops it.
 namespace UnityEngine
 {
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
     public class CharacterController : Collider
     {
         public Vector3 center = Vector3.zero;
@@ -23,11 +21,11 @@ namespace UnityEngine
             vMax = c + h;
         }
 
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             var rOthers = All().FindAll(c => c != this && !c.isTrigger);
             var rHits = new System.Collections.Generic.List<ControllerColliderHit>();
-            CollisionFlags eFlags = CollisionFlags.None;
+            bool bGrounded = false;
             GetBox(out Vector3 vMin, out Vector3 vMax);
             float[] aMin = { vMin.x, vMin.y, vMin.z }, aMax = { vMax.x, vMax.y, vMax.z }, aMove = { motion.x, motion.y, motion.z };
             foreach (int a in new[] { 1, 0, 2 })
@@ -48,30 +46,20 @@ namespace UnityEngine
                 }
                 aMin[a] += d; aMax[a] += d;
                 if (rBlock == null) continue;
-                Vector3 vNormal = Vector3.zero, vPoint = new Vector3((aMin[0] + aMax[0]) * 0.5f, (aMin[1] + aMax[1]) * 0.5f, (aMin[2] + aMax[2]) * 0.5f);
-                float fSide = aMove[a] < 0f ? 1f : -1f;
-                if (a == 1) { vNormal.y = fSide; vPoint.y = fSide > 0f ? aMin[1] : aMax[1]; eFlags |= fSide > 0f ? CollisionFlags.Below : CollisionFlags.Above; }
-                else { if (a == 0) vNormal.x = fSide; else vNormal.z = fSide; eFlags |= CollisionFlags.Sides; }
-                rHits.Add(new ControllerColliderHit { controller = this, collider = rBlock, normal = vNormal, point = vPoint, moveDirection = motion.normalized, moveLength = motion.magnitude });
+                if (a == 1 && aMove[a] < 0f) bGrounded = true;
+                rHits.Add(new ControllerColliderHit { collider = rBlock });
             }
             Vector3 vDelta = new Vector3(aMin[0] - vMin.x, aMin[1] - vMin.y, aMin[2] - vMin.z);
             transform.position += vDelta;
             velocity = Time.deltaTime > 0f ? vDelta / Time.deltaTime : Vector3.zero;
-            isGrounded = (eFlags & CollisionFlags.Below) != 0;
+            isGrounded = bGrounded;
             foreach (ControllerColliderHit rHit in rHits)
                 gameObject.SendMessage("OnControllerColliderHit", rHit, SendMessageOptions.DontRequireReceiver);
-            return eFlags;
         }
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Vector3 moveDirection { get; internal set; }
-        public float moveLength { get; internal set; }
     }
 }

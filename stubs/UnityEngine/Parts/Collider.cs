@@ -12,13 +12,12 @@ namespace UnityEngine
         static int s_iFrame = -1;
         static Collider() { Engine.OnReset += () => { s_rTouching.Clear(); s_iFrame = -1; }; }
 
-        public bool enabled = true;
         public bool isTrigger;
 
         // World box: min and max corners.
         internal abstract void GetBox(out Vector3 vMin, out Vector3 vMax);
 
-        internal bool Live { get { return enabled && this != null && gameObject.activeInHierarchy; } }
+        internal bool Live { get { return this != null && gameObject.activeInHierarchy; } }
 
         internal static List<Collider> All()
         {
@@ -64,7 +63,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
 
         internal override void GetBox(out Vector3 vMin, out Vector3 vMax)
@@ -73,7 +71,7 @@ namespace UnityEngine
             vMax = -vMin;
             for (int i = 0; i < 8; ++i)
             {
-                Vector3 p = transform.TransformPoint(center + new Vector3(
+                Vector3 p = transform.TransformPoint(new Vector3(
                     (i & 1) == 0 ? -size.x : size.x, (i & 2) == 0 ? -size.y : size.y, (i & 4) == 0 ? -size.z : size.z) * 0.5f);
                 vMin = Vector3.Min(vMin, p);
                 vMax = Vector3.Max(vMax, p);

@@ -108,9 +108,7 @@ namespace Facebook.Unity
 
 			if (Friends().Any(f => (string)f["picture"] == strQuery) || (strParts.Length == 2 && strParts[1] == "picture" && rOwner != null))
 			{
-				int iWidth = rParams.TryGetValue("width", out string strWidth) ? int.Parse(strWidth) : 50;
-				int iHeight = rParams.TryGetValue("height", out string strHeight) ? int.Parse(strHeight) : 50;
-				return new Result { Texture = new Texture2D(iWidth, iHeight) };
+				return new Result { Texture = new Texture2D() };
 			}
 			if (strParts.Length == 1 && rOwner != null)
 			{
