@@ -27,24 +27,21 @@ public class EventDelegate
 		for (int i = 0; i < rList.Count; ++i) { rList[i]?.Execute(); }
 	}
 
-	public bool Execute()
+	public void Execute()
 	{
-		if (m_rTarget == null) { return false; }
+		if (m_rTarget == null) { return; }
 		object[] rArgs = string.IsNullOrEmpty(m_strProperty) ? new object[0] : new[] { Read() };
 		MethodInfo rMethod = Find(m_rTarget.GetType(), t => t.GetMethods(All).FirstOrDefault(m => m.Name == m_strMethod && m.GetParameters().Length == rArgs.Length))
 			?? throw new MissingMethodException(m_rTarget.GetType().Name, m_strMethod);
 		try { rMethod.Invoke(m_rTarget, rArgs); }
 		catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-		return true;
 	}
 
 	object Read()
 	{
 		Type rType = m_rArgSource.GetType();
-		PropertyInfo rProperty = Find(rType, t => t.GetProperty(m_strProperty, All | BindingFlags.Static));
-		if (rProperty != null) { return rProperty.GetValue(m_rArgSource); }
-		FieldInfo rField = Find(rType, t => t.GetField(m_strProperty, All | BindingFlags.Static)) ?? throw new MissingMemberException(rType.Name, m_strProperty);
-		return rField.GetValue(m_rArgSource);
+		PropertyInfo rProperty = Find(rType, t => t.GetProperty(m_strProperty, All | BindingFlags.Static)) ?? throw new MissingMemberException(rType.Name, m_strProperty);
+		return rProperty.GetValue(m_rArgSource);
 	}
 
 	static T Find<T>(Type rType, Func<Type, T> rLookup) where T : class

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIScrollView and UIGrid: the grid lays its active children out in cells, in
-// child order; the scroll view has no clipped area here.
+// Stand-in for NGUI's UIScrollView and UIGrid: the grid lays its active children out in a row of
+// cells, in child order; the scroll view has no clipped area here.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -11,12 +11,7 @@ public class UIScrollView : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200.0f;
-	public float cellHeight = 200.0f;
 
 	public void Reposition()
 	{
@@ -25,11 +20,7 @@ public class UIGrid : MonoBehaviour
 		{
 			Transform rChild = transform.GetChild(i);
 			if (!rChild.gameObject.activeSelf) { continue; }
-			int iLine = maxPerLine > 0 ? iCell / maxPerLine : 0, iPlace = maxPerLine > 0 ? iCell % maxPerLine : iCell;
-			float fZ = rChild.localPosition.z;
-			rChild.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * iPlace, -cellHeight * iLine, fZ)
-				: new Vector3(cellWidth * iLine, -cellHeight * iPlace, fZ);
+			rChild.localPosition = new Vector3(cellWidth * iCell, 0.0f, rChild.localPosition.z);
 			++iCell;
 		}
 	}

@@ -1,15 +1,12 @@
-// Stand-in for NGUI's UIInput: a text value (changes run onChange) and the input selection.
+// Stand-in for NGUI's UIInput: a text value (changes run onChange); selecting it does nothing here,
+// as there is no keyboard to focus.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	static UIInput s_rSelected;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	string m_strValue = "";
-
-	static UIInput() { Engine.OnReset += () => s_rSelected = null; }
 
 	public string value
 	{
@@ -22,13 +19,5 @@ public class UIInput : MonoBehaviour
 		}
 	}
 
-	public bool isSelected
-	{
-		get { return s_rSelected == this; }
-		set
-		{
-			if (value) { s_rSelected = this; }
-			else if (s_rSelected == this) { s_rSelected = null; }
-		}
-	}
+	public bool isSelected { set { } }
 }

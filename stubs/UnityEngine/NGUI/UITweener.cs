@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UITweener and TweenAlpha: a tween plays forward from 0 to 1 over duration
-// seconds after delay (ignoring the time scale, as NGUI does by default), then disables itself and
+// seconds (ignoring the time scale, as NGUI does by default), then disables itself and
 // runs onFinished. TweenAlpha fades the widget on its object from `from` to `to`.
 using System;
 using System.Collections.Generic;
@@ -8,16 +8,13 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1.0f;
-	public float delay = 0.0f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	float m_fFactor, m_fWait;
-	bool m_bStarted;
+	float m_fFactor;
 
 	protected abstract void OnUpdate(float fFactor);
 
 	public void ResetToBeginning()
 	{
-		m_bStarted = false;
 		m_fFactor = 0.0f;
 		OnUpdate(0.0f);
 	}
@@ -26,10 +23,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected internal override void EngineTick()
 	{
-		float fDelta = Time.unscaledDeltaTime;
-		if (!m_bStarted) { m_bStarted = true; m_fWait = delay; }
-		if (m_fWait > 0.0f) { m_fWait -= fDelta; return; }
-		m_fFactor = duration > 0.0f ? Math.Min(m_fFactor + fDelta / duration, 1.0f) : 1.0f;
+		m_fFactor = duration > 0.0f ? Math.Min(m_fFactor + Time.unscaledDeltaTime / duration, 1.0f) : 1.0f;
 		OnUpdate(m_fFactor);
 		if (m_fFactor < 1.0f) { return; }
 		enabled = false;
