@@ -16,7 +16,6 @@ namespace UnityEngine.Networking
     {
         public NetworkInstanceId(uint value) { Value = value; }
         public uint Value { get; }
-        public override string ToString() => Value.ToString();
     }
 
     // The serialization streams only appear in OnSerialize/OnDeserialize signatures: a host with no

@@ -1,6 +1,6 @@
-// Stand-in for UNET's NetworkManager in host mode. StartHost: OnStartHost, OnStartServer,
-// OnServerConnect (connection 0), OnStartClient, then on the next frame OnClientConnect, whose base
-// makes the client ready and adds its player. Stopping loads the offline scene.
+// Stand-in for UNET's NetworkManager in host mode. StartHost: OnStartServer, OnServerConnect
+// (connection 0), then on the next frame OnClientConnect, whose base makes the client ready and adds
+// its player. Stopping loads the offline scene.
 using UnityEngine.Networking.Match;
 using UnityEngine.SceneManagement;
 
@@ -11,61 +11,44 @@ namespace UnityEngine.Networking
         public static NetworkManager singleton;
         public static string networkSceneName = "";
         public string networkAddress = "localhost";
-        public int networkPort = 7777;
         public string offlineScene = "";
-        public bool dontDestroyOnLoad = true;
         public string matchName = "default";
-        public uint matchSize = 4;
         public NetworkMatch matchMaker;
-        public MatchInfo matchInfo;
-        public System.Collections.Generic.List<MatchDesc> matches;
-        public NetworkClient client;
+        NetworkConnection m_rClient;
 
         void Awake()
         {
             NetworkServer.Init();
-            if (dontDestroyOnLoad && singleton)
+            if (singleton)
             {
                 if (singleton != this) Destroy(gameObject);
                 return;
             }
             singleton = this;
-            if (dontDestroyOnLoad) DontDestroyOnLoad(gameObject);
+            DontDestroyOnLoad(gameObject);
         }
 
-        public NetworkClient StartHost(MatchInfo info) { matchInfo = info; return StartHost(); }
-
-        public virtual NetworkClient StartHost()
+        public void StartHost()
         {
-            OnStartHost();
             StartServer();
-            NetworkClient rClient = client = new NetworkClient { connection = NetworkServer.local = new NetworkConnection() };
-            OnServerConnect(rClient.connection);
-            OnStartClient(rClient);
+            NetworkConnection rClient = m_rClient = NetworkServer.local = new NetworkConnection();
+            OnServerConnect(rClient);
             NetworkServer.Post(() =>
             {
-                if (client != rClient) return;
-                rClient.isConnected = true;
-                OnClientConnect(rClient.connection);
+                if (m_rClient == rClient) OnClientConnect(rClient);
             });
-            return rClient;
         }
 
-        public bool StartServer()
+        public void StartServer()
         {
             NetworkServer.active = true;
             OnStartServer();
-            return true;
         }
 
-        public NetworkClient StartClient(MatchInfo info) { matchInfo = info; return StartClient(); }
-
         // No server answers here: the client waits to connect.
-        public NetworkClient StartClient()
+        public void StartClient()
         {
-            client = new NetworkClient { connection = new NetworkConnection() };
-            OnStartClient(client);
-            return client;
+            m_rClient = new NetworkConnection();
         }
 
         public void StopHost()
@@ -84,7 +67,7 @@ namespace UnityEngine.Networking
 
         public void StopClient()
         {
-            client = null;
+            m_rClient = null;
             StopMatchMaker();
             NetworkServer.DestroyAll();
             if (!string.IsNullOrEmpty(offlineScene) && offlineScene != networkSceneName)
@@ -116,13 +99,9 @@ namespace UnityEngine.Networking
         {
             if (matchMaker) Destroy(matchMaker);
             matchMaker = null;
-            matchInfo = null;
-            matches = null;
         }
 
-        public virtual void OnStartHost() { }
         public virtual void OnStartServer() { }
-        public virtual void OnStartClient(NetworkClient client) { }
         public virtual void OnServerConnect(NetworkConnection conn) { }
 
         public virtual void OnServerDisconnect(NetworkConnection conn)
@@ -146,17 +125,12 @@ namespace UnityEngine.Networking
 
         public virtual void OnMatchCreate(CreateMatchResponse matchInfo)
         {
-            if (matchInfo.success) StartHost(new MatchInfo(matchInfo));
-        }
-
-        public virtual void OnMatchList(ListMatchResponse matchList)
-        {
-            matches = matchList.matches;
+            if (matchInfo.success) StartHost();
         }
 
         public virtual void OnMatchJoined(JoinMatchResponse matchInfo)
         {
-            if (matchInfo.success) StartClient(new MatchInfo(matchInfo));
+            if (matchInfo.success) StartClient();
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UNET's matchmaker client (NetworkMatch, its responses, MatchInfo, NetworkID). The
+// Stand-in for UNET's matchmaker client (NetworkMatch, its responses, NetworkID). The
 // service is a table in this process with no other players: it lists the matches still open, and
 // answers each request on the next frame, as a web request would.
 using System.Collections.Generic;
@@ -7,28 +7,20 @@ using UnityEngine.Networking.Types;
 
 namespace UnityEngine.Networking.Types
 {
-    public enum NetworkID : ulong { Invalid = ulong.MaxValue }
+    public enum NetworkID : ulong { }
 }
 
 namespace UnityEngine.Networking.Match
 {
-    public class BasicResponse { public bool success; public string extendedInfo = ""; }
+    public class BasicResponse { public bool success; }
 
-    public class CreateMatchResponse : BasicResponse { public string address; public int port; public NetworkID networkId; }
+    public class CreateMatchResponse : BasicResponse { public NetworkID networkId; }
 
-    public class JoinMatchResponse : CreateMatchResponse { }
+    public class JoinMatchResponse : BasicResponse { }
 
     public class ListMatchResponse : BasicResponse { public List<MatchDesc> matches; }
 
     public class MatchDesc { public NetworkID networkId; public string name; public int maxSize; public int currentSize; }
-
-    public class MatchInfo
-    {
-        public string address;
-        public int port;
-        public NetworkID networkId;
-        public MatchInfo(CreateMatchResponse rResponse) { address = rResponse.address; port = rResponse.port; networkId = rResponse.networkId; }
-    }
 
     public class NetworkMatch : MonoBehaviour
     {
@@ -42,7 +34,7 @@ namespace UnityEngine.Networking.Match
         public void CreateMatch(string matchName, uint matchSize, bool matchAdvertise, string matchPassword, ResponseDelegate<CreateMatchResponse> callback)
         {
             MatchDesc rMatch = new MatchDesc { networkId = (NetworkID)(++s_ulNextId), name = matchName, maxSize = (int)matchSize, currentSize = 1 };
-            Answer(callback, new CreateMatchResponse { success = true, address = NetworkManager.singleton.networkAddress, port = NetworkManager.singleton.networkPort, networkId = rMatch.networkId },
+            Answer(callback, new CreateMatchResponse { success = true, networkId = rMatch.networkId },
                 () => s_Matches[rMatch.networkId] = rMatch);
         }
 
@@ -57,7 +49,7 @@ namespace UnityEngine.Networking.Match
         {
             bool bOpen = s_Matches.TryGetValue(netId, out MatchDesc rMatch) && rMatch.currentSize < rMatch.maxSize;
             if (bOpen) rMatch.currentSize++;
-            Answer(callback, new JoinMatchResponse { success = bOpen, extendedInfo = bOpen ? "" : "Match not found", networkId = netId });
+            Answer(callback, new JoinMatchResponse { success = bOpen });
         }
 
         public void DestroyMatch(NetworkID netId, ResponseDelegate<BasicResponse> callback)

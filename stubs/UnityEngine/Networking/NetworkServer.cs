@@ -1,4 +1,4 @@
-// Stand-in for UNET's NetworkServer, NetworkConnection and NetworkClient in host mode: one process,
+// Stand-in for UNET's NetworkServer and NetworkConnection in host mode: one process,
 // one connection (id 0, the host's own client). Its frame hook delivers what the local client would
 // receive on its next update (connect, ready messages, match service answers), finishes a server
 // scene change once the scene is loaded, and calls SyncVar hooks for changed fields.
@@ -13,12 +13,6 @@ namespace UnityEngine.Networking
     {
         public int connectionId;
         internal List<NetworkIdentity> players = new List<NetworkIdentity>();
-    }
-
-    public class NetworkClient
-    {
-        public NetworkConnection connection;
-        public bool isConnected;
     }
 
     public static class NetworkServer
