@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK's Facebook.Unity: sign-in of the one stand-in user described in
 // Plugins/Facebook/user.json beside the program (id, email, name, friends with id, name and picture
-// URL). FB.API answers the Graph paths the game asks: "/{me|id}?fields=...", "/{me|id}/picture"
-// (or a friend's picture URL) with a blank texture, "/me/invitable_friends?limit=n". Answers come
+// URL). FB.API answers the Graph paths the game asks: "/me?fields=...", "/{me|friend id}/picture"
+// with a blank texture, "/me/invitable_friends?limit=n". Answers come
 // on the next frame. A sign-in is kept in persistentDataPath, so Init restores it on the next start.
 using System;
 using System.Collections.Generic;
@@ -13,15 +13,13 @@ using UnityEngine;
 namespace Facebook.Unity
 {
 	public delegate void InitDelegate();
-	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{
 		string Error { get; }
 		IDictionary<string, object> ResultDictionary { get; }
-		string RawResult { get; }
 		bool Cancelled { get; }
 	}
 	public interface ILoginResult : IResult { }
@@ -32,11 +30,10 @@ namespace Facebook.Unity
 	{
 		public string Error { get; set; }
 		public IDictionary<string, object> ResultDictionary { get; set; } = new Dictionary<string, object>();
-		public string RawResult { get; set; } = "";
 		public bool Cancelled { get; set; }
 		public Texture2D Texture { get; set; }
 
-		public static Result Of(Dictionary<string, object> rData) { return new Result { ResultDictionary = rData, RawResult = Json.Serialize(rData) }; }
+		public static Result Of(Dictionary<string, object> rData) { return new Result { ResultDictionary = rData }; }
 	}
 
 	public static class FB
@@ -50,31 +47,31 @@ namespace Facebook.Unity
 
 		static FB() { Engine.OnReset += () => { IsInitialized = IsLoggedIn = false; s_rUser = null; }; }
 
-		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+		public static void Init(InitDelegate onInitComplete)
 		{
 			string strFile = Path.Combine(AppContext.BaseDirectory, "Plugins", "Facebook", "user.json");
 			s_rUser = File.Exists(strFile) ? Json.Deserialize(File.ReadAllText(strFile)) as Dictionary<string, object> : null;
 			IsInitialized = s_rUser != null;
 			IsLoggedIn = IsInitialized && File.Exists(TokenFile);
-			NextFrame.Add(() => onInitComplete?.Invoke());
+			NextFrame.Add(() => onInitComplete());
 		}
 
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			IsLoggedIn = IsInitialized;
 			if (IsLoggedIn) { File.WriteAllText(TokenFile, (string)s_rUser["id"]); }
 			Answer(callback, IsLoggedIn ? new Result() : new Result { Error = "FB.Init() has not succeeded" });
 		}
 
-		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
 		{
 			Answer(callback, IsLoggedIn ? Graph(query) : new Result { Error = "An active access token must be used" });
 		}
 
-		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
-			int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
+		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
+			int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
 		{
-			List<object> rTo = (to ?? new string[0]).Where(id => Friend(id) != null).Take(maxRecipients ?? int.MaxValue).Cast<object>().ToList();
+			List<object> rTo = to.Where(id => Friend(id) != null).Take(maxRecipients.Value).Cast<object>().ToList();
 			Result rResult = !IsLoggedIn ? new Result { Error = "An active access token must be used" }
 				: rTo.Count == 0 ? new Result { Cancelled = true }
 				: Result.Of(new Dictionary<string, object> { { "request", (++s_iRequests).ToString() }, { "to", rTo } });
@@ -83,7 +80,7 @@ namespace Facebook.Unity
 
 		static void Answer<T>(FacebookDelegate<T> rCallback, T rResult) where T : IResult
 		{
-			NextFrame.Add(() => rCallback?.Invoke(rResult));
+			NextFrame.Add(() => rCallback(rResult));
 		}
 
 		static IEnumerable<Dictionary<string, object>> Friends()
@@ -103,30 +100,26 @@ namespace Facebook.Unity
 			Dictionary<string, string> rParams = (iQuery < 0 ? "" : strQuery.Substring(iQuery + 1)).Split('&', StringSplitOptions.RemoveEmptyEntries)
 				.Select(p => p.Split('=', 2)).GroupBy(p => p[0]).ToDictionary(g => g.Key, g => g.Last().Length > 1 ? Uri.UnescapeDataString(g.Last()[1]) : "");
 			string[] strParts = strPath.Split('/');
-			string strUserId = (string)s_rUser["id"];
-			Dictionary<string, object> rOwner = strParts[0] == "me" || strParts[0] == strUserId ? s_rUser : Friend(strParts[0]);
+			Dictionary<string, object> rOwner = strParts[0] == "me" ? s_rUser : Friend(strParts[0]);
 
-			if (Friends().Any(f => (string)f["picture"] == strQuery) || (strParts.Length == 2 && strParts[1] == "picture" && rOwner != null))
+			if (strParts.Length == 2 && strParts[1] == "picture" && rOwner != null)
 			{
 				return new Result { Texture = new Texture2D() };
 			}
 			if (strParts.Length == 1 && rOwner != null)
 			{
-				string strFields = rParams.TryGetValue("fields", out string strValue) ? strValue : "id,name";
 				Dictionary<string, object> rProfile = new Dictionary<string, object>();
-				foreach (string strField in strFields.Split(','))
+				foreach (string strField in rParams["fields"].Split(','))
 				{
-					string strKey = strField == "first_name" ? "name" : strField;
-					if (rOwner.TryGetValue(strKey, out object rValue) && strKey != "friends") { rProfile[strField] = rValue; }
+					if (rOwner.TryGetValue(strField == "first_name" ? "name" : strField, out object rValue)) { rProfile[strField] = rValue; }
 				}
 				return Result.Of(rProfile);
 			}
 			if (strPath == "me/invitable_friends")
 			{
-				int iLimit = rParams.TryGetValue("limit", out string strLimit) ? int.Parse(strLimit) : 25;
-				List<object> rData = Friends().Take(iLimit).Select(f => (object)new Dictionary<string, object> {
+				List<object> rData = Friends().Take(int.Parse(rParams["limit"])).Select(f => (object)new Dictionary<string, object> {
 					{ "id", f["id"] }, { "name", f["name"] },
-					{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", f["picture"] }, { "is_silhouette", false } } } } } }).ToList();
+					{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", f["picture"] } } } } } }).ToList();
 				return Result.Of(new Dictionary<string, object> { { "data", rData } });
 			}
 			return new Result { Error = "Unknown path components: /" + strPath };

@@ -19,10 +19,10 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum ProductType { Consumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PaymentDeclined }
+	public enum InitializationFailureReason { NoProductsAvailable }
 
 	public static class AppleAppStore { public const string Name = "AppleAppStore"; }
 	public static class GooglePlay { public const string Name = "GooglePlay"; }
@@ -55,7 +55,6 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; internal set; }
 		public string storeSpecificId { get; internal set; }
-		public ProductType type { get; internal set; }
 	}
 
 	public class Product
@@ -63,7 +62,6 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; internal set; }
 		public bool availableToPurchase { get; internal set; }
 		public string receipt { get; internal set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 	}
 
 	public class ProductCollection
@@ -87,12 +85,12 @@ namespace UnityEngine.Purchasing
 	{
 		internal readonly List<ProductDefinition> m_rProducts = new List<ProductDefinition>();
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
+		public static ConfigurationBuilder Instance(IPurchasingModule first) { return new ConfigurationBuilder(); }
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
 			string strStoreId = storeIDs != null && storeIDs.m_rIds.TryGetValue(GooglePlay.Name, out string strId) ? strId : id;
-			m_rProducts.Add(new ProductDefinition { id = id, storeSpecificId = strStoreId, type = type });
+			m_rProducts.Add(new ProductDefinition { id = id, storeSpecificId = strStoreId });
 			return this;
 		}
 	}
@@ -131,7 +129,6 @@ namespace UnityEngine.Purchasing
 		{
 			NextFrame.Add(() =>
 			{
-				if (product == null || !product.availableToPurchase) { m_rListener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable); return; }
 				if (!Paid) { m_rListener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
 				string strOrder = "StandIn." + (++s_iOrders);
 				string strData = Json.Serialize(new Dictionary<string, object> {

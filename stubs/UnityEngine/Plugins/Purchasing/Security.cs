@@ -17,13 +17,11 @@ namespace UnityEngine.Purchasing.Security
 	public interface IPurchaseReceipt
 	{
 		string productID { get; }
-		string transactionID { get; }
 	}
 
 	public class GooglePlayReceipt : IPurchaseReceipt
 	{
 		public string productID { get; internal set; }
-		public string transactionID { get; internal set; }
 	}
 
 	public static class GooglePlayTangle
@@ -59,7 +57,7 @@ namespace UnityEngine.Purchasing.Security
 			}
 			Dictionary<string, object> rData = (Dictionary<string, object>)Json.Deserialize(strData);
 			if (!Equals(rData["packageName"], m_strBundleId)) { throw new IAPSecurityException("Invalid bundle id"); }
-			return new IPurchaseReceipt[] { new GooglePlayReceipt { productID = (string)rData["productId"], transactionID = (string)rData["orderId"] } };
+			return new IPurchaseReceipt[] { new GooglePlayReceipt { productID = (string)rData["productId"] } };
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for iTween: tweens run as an iTween component on their target, ticking on
-// Time.deltaTime with iTween's default easeOutExpo curve. ValueTo passes each value to "onupdate",
-// AudioTo ramps an AudioSource's volume; both then call "oncomplete" (a method name sent to
-// "oncompletetarget" with "oncompleteparams", or a delegate).
+// Time.deltaTime with iTween's default easeOutExpo curve. ValueTo passes each value to "onupdate"
+// (a delegate), AudioTo ramps "audiosource"'s volume; at the end "oncomplete", if given, is a
+// method name sent to "oncompletetarget".
 using System;
 using System.Collections;
 using UnityEngine;
@@ -22,13 +22,14 @@ public class iTween : MonoBehaviour
 	public static void ValueTo(GameObject rTarget, Hashtable rArgs)
 	{
 		float fFrom = Convert.ToSingle(rArgs["from"]), fTo = Convert.ToSingle(rArgs["to"]);
-		Launch(rTarget, rArgs).m_rApply = f => Call(rTarget, rArgs, "onupdate", fFrom + (fTo - fFrom) * f);
+		Action<object> rUpdate = (Action<object>)rArgs["onupdate"];
+		Launch(rTarget, rArgs).m_rApply = f => rUpdate(fFrom + (fTo - fFrom) * f);
 	}
 
 	public static void AudioTo(GameObject rTarget, Hashtable rArgs)
 	{
-		AudioSource rSource = rArgs["audiosource"] as AudioSource ?? rTarget.GetComponent<AudioSource>();
-		float fFrom = rSource.volume, fTo = Convert.ToSingle(rArgs["volume"] ?? fFrom);
+		AudioSource rSource = (AudioSource)rArgs["audiosource"];
+		float fFrom = rSource.volume, fTo = Convert.ToSingle(rArgs["volume"]);
 		Launch(rTarget, rArgs).m_rApply = f => rSource.volume = fFrom + (fTo - fFrom) * f;
 	}
 
@@ -45,20 +46,8 @@ public class iTween : MonoBehaviour
 	{
 		iTween rTween = rTarget.AddComponent<iTween>();
 		rTween.m_rArgs = rArgs;
-		rTween.m_fTime = Convert.ToSingle(rArgs["time"] ?? 1.0f);
+		rTween.m_fTime = Convert.ToSingle(rArgs["time"]);
 		return rTween;
-	}
-
-	static void Call(GameObject rTarget, Hashtable rArgs, string strKey, object rArg)
-	{
-		object rCallback = rArgs[strKey];
-		if (rCallback is Action<object> rAction) { rAction(rArg); }
-		else if (rCallback is string strMethod)
-		{
-			GameObject rReceiver = rArgs[strKey + "target"] as GameObject ?? rTarget;
-			if (rArg == null) { rReceiver.SendMessage(strMethod, SendMessageOptions.DontRequireReceiver); }
-			else { rReceiver.SendMessage(strMethod, rArg, SendMessageOptions.DontRequireReceiver); }
-		}
 	}
 
 	protected internal override void EngineTick()
@@ -69,6 +58,6 @@ public class iTween : MonoBehaviour
 		if (fTime < 1.0f) { return; }
 		enabled = false;
 		Destroy(this);
-		Call(gameObject, m_rArgs, "oncomplete", m_rArgs["oncompleteparams"]);
+		if (m_rArgs["oncomplete"] is string strMethod) { ((GameObject)m_rArgs["oncompletetarget"]).SendMessage(strMethod, SendMessageOptions.DontRequireReceiver); }
 	}
 }
