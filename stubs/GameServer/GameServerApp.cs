@@ -1,7 +1,7 @@
 // Stand-in for the game's web server (score.php, friend.php, userdata.php, token.php, purchase.php
 // under /api/): form posts in, the JSON the game reads out; kept in memory and in a JSON file.
-// Run: dotnet run --project stubs/GameServer -- [--urls http://127.0.0.1:PORT] [--data FILE]
-// (or env GAME_SERVER_DATA); the default port 0 picks a free one, printed on the first line.
+// Run: dotnet run --project stubs/GameServer (data file: env GAME_SERVER_DATA); it listens on a free
+// loopback port, printed on the first line.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ using Microsoft.Extensions.Logging;
 public static class GameServerApp
 {
     public class Score { public string Name { get; set; } public int[] Modes { get; set; } = new int[4]; }
-    public class Purchase { public string Name { get; set; } public string Cost { get; set; } public DateTime Time { get; set; } }
+    public class Purchase { public string Name { get; set; } public string Cost { get; set; } }
     public class Store
     {
         public Dictionary<string, Score> Scores { get; set; } = new();
@@ -25,11 +25,9 @@ public static class GameServerApp
         public List<Purchase> Purchases { get; set; } = new();
     }
 
-    public static void Main(string[] args)
+    public static void Main()
     {
-        string Arg(string strName) { int i = Array.IndexOf(args, strName); return i >= 0 && i + 1 < args.Length ? args[i + 1] : null; }
-        var rApp = Start(Arg("--urls") ?? "http://127.0.0.1:0",
-            Arg("--data") ?? Environment.GetEnvironmentVariable("GAME_SERVER_DATA") ?? Path.Combine(Path.GetTempPath(), "game-server.json"));
+        var rApp = Start("http://127.0.0.1:0", Environment.GetEnvironmentVariable("GAME_SERVER_DATA") ?? Path.Combine(Path.GetTempPath(), "game-server.json"));
         Console.WriteLine("GameServer listening on " + rApp.Urls.First());
         rApp.WaitForShutdown();
     }
@@ -80,13 +78,13 @@ public static class GameServerApp
         Map("friend.php", (rForm, strSelect) =>
         {
             if (strSelect == "post") { rStore.Friends[rForm["id"]] = JsonSerializer.Deserialize<List<string>>(rForm["friend"]); return ""; }
-            return strSelect == "get" ? rStore.Friends.GetValueOrDefault(rForm["id"], new List<string>()) : null;
+            return rStore.Friends.GetValueOrDefault(rForm["id"], new List<string>());
         });
         // userdata: post keeps the text, get answers it ("" if none).
         Map("userdata.php", (rForm, strSelect) =>
         {
             if (strSelect == "post") { rStore.UserData[rForm["id"]] = rForm["userdata"]; return ""; }
-            return strSelect == "get" ? rStore.UserData.GetValueOrDefault(rForm["id"], "") : null;
+            return rStore.UserData.GetValueOrDefault(rForm["id"], "");
         });
         // token: the daily refill, "1" the first time an id asks on a day (UTC), else "0".
         Map("token.php", (rForm, strSelect) =>
@@ -99,8 +97,7 @@ public static class GameServerApp
         });
         Map("purchase.php", (rForm, strSelect) =>
         {
-            if (strSelect != "post") { return null; }
-            rStore.Purchases.Add(new Purchase { Name = rForm["name"], Cost = rForm["cost"], Time = DateTime.UtcNow });
+            rStore.Purchases.Add(new Purchase { Name = rForm["name"], Cost = rForm["cost"] });
             return "";
         });
         rApp.Start();
