@@ -27,7 +27,6 @@ namespace GoogleMobileAds.Api
 
 		public void Show()
 		{
-			if (!m_bLoaded) { return; }
 			m_bLoaded = false;
 			Console.WriteLine("Ad: interstitial " + m_strUnitId + " shown");
 			OnAdClosed?.Invoke(this, EventArgs.Empty);

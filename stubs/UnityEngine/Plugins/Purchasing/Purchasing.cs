@@ -89,8 +89,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
-			string strStoreId = storeIDs != null && storeIDs.m_rIds.TryGetValue(GooglePlay.Name, out string strId) ? strId : id;
-			m_rProducts.Add(new ProductDefinition { id = id, storeSpecificId = strStoreId });
+			m_rProducts.Add(new ProductDefinition { id = id, storeSpecificId = storeIDs.m_rIds[GooglePlay.Name] });
 			return this;
 		}
 	}
