@@ -1,5 +1,6 @@
-// Stand-in plumbing for the SDK stand-ins (sign-in, billing): their answers arrive on the next
-// frame, as the real services answer asynchronously; a callback's exception is logged, as Unity does.
+// Stand-in plumbing for the SDK and web stand-ins (sign-in, billing, WWW): their answers arrive on
+// the next frame, as the real services answer asynchronously; a callback's exception is logged, as
+// Unity does.
 using System;
 using System.Collections.Generic;
 
