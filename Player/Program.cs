@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The start: does the Unity player's part on the engine stand-in. It loads the "Login" scene, runs
 /// frames of 1/60 s game time and takes the player's input as commands, one a line on standard
-/// input ('#' starts a comment): wait, tap, type, press, release, stick, key, pause, show, quit.
+/// input ('#' starts a comment): wait, tap, type, press, release, stick, key, pause, show, quit; tap, press
+/// and release take an optional n, the n-th object of that name.
 /// </summary>
 public static class Program
 {
@@ -58,9 +59,9 @@ public static class Program
         {
             case "wait": Engine.Run(float.Parse(strArg, System.Globalization.CultureInfo.InvariantCulture)); return;
             case "show": Console.Write(Engine.Screen(strArg)); return;
-            case "tap": Find(strArg).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
-            case "press": Find(strArg).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); break;
-            case "release": Find(strArg).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver); break;
+            case "tap": Touch(strWords)?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
+            case "press": Touch(strWords)?.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); break;
+            case "release": Touch(strWords)?.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver); break;
             case "type": (Find(strArg).GetComponent<UIInput>() ?? throw new ArgumentException(strArg + " takes no text")).value = strWords.Length > 2 ? strWords[2] : ""; break;
             case "stick": Stick(strArg); break;
             case "pause": Engine.SendToAll("OnApplicationPause", true); break;
@@ -75,12 +76,18 @@ public static class Program
         Engine.Frame();
     }
 
-    static GameObject Find(string strName)
+    static GameObject Find(string strName, int iNth = 1)
     {
-        GameObject rObject = GameObject.Find(strName);
-        if (rObject == null) { throw new ArgumentException("no active object named " + strName); }
+        GameObject rObject = Engine.Find(strName, iNth);
+        if (rObject == null) { throw new ArgumentException("no active object named " + strName + (iNth > 1 ? " number " + iNth : "")); }
         return rObject;
     }
+
+    /// <summary>
+    /// A touch on "name [n]", the n-th active object of that name as `show` lists them: the object
+    /// that it reaches through the UI's colliders, or null.
+    /// </summary>
+    static GameObject Touch(string[] strWords) => UICamera.Hit(Find(strWords[1], strWords.Length > 2 ? int.Parse(strWords[2]) : 1));
 
     /// <summary>
     /// Drags the Joystick thumb to its rim in that direction, through its own OnPress/OnDrag, as a

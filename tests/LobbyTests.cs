@@ -57,5 +57,7 @@ public class LobbyTests
         Assert.True(strList.IndexOf("Gail") < strList.IndexOf("Hugo"));
         Assert.Contains("text=\"2\"", Game.Screen("Mine"));
         Assert.Contains("text=\"900,000\"", Game.Screen("Mine"));
+        Game.Run("tap Versus\nwait 1");
+        Assert.DoesNotContain("ChallengeList", Game.Screen("PanelScore(Clone)"));
     }
 }

@@ -76,19 +76,22 @@ public class ModeTests
     }
 
     [Fact]
-    public void RobotSelectShowsLocksAndTheChosenRobotAndReadyStartsTheFight()
+    public void RobotSelectShowsLocksPicksOnlyBoughtRobotsAndReadyStartsTheFight()
     {
         Game.Lobby();
-        Singleton<UserData>.Ref.SuperCombo[5] = 1;
+        Singleton<UserData>.Ref.SuperCombo[1] = 1;
         Game.Run("tap Start\ntap Challenge\nwait 2");
-        Assert.DoesNotContain("Lock", Game.Screen("Robot0") + Game.Screen("Robot5"));
+        Assert.DoesNotContain("Lock", Game.Screen("Robot0") + Game.Screen("Robot1"));
         Assert.Contains("Lock", Game.Screen("Robot3"));
         Game.Run("tap Robot3\nwait 0.5");
-        Assert.Contains("LobbyActor03(Clone)  clip=Idle at -1.2,0,0", Game.Screen("ObjectPool"));
-        Game.Run("tap Ready\nwait 5");
+        Assert.Contains("LobbyActor00(Clone)  clip=Idle at -1.2,0,0", Game.Screen("ObjectPool"));
+        Assert.Contains("Robot0  value=true", Game.Screen("PanelSelect(Clone)"));
+        Game.Run("tap Robot1\nwait 0.5");
+        Assert.Contains("LobbyActor01(Clone)  clip=Idle at -1.2,0,0", Game.Screen("ObjectPool"));
+        Game.Run("tap Ready\ntap Robot0\nwait 5");
         Assert.Equal("Play", Scene);
         ActorData rActors = Singleton<ActorData>.Ref;
-        Assert.Equal(3, rActors.Player.TableId);
+        Assert.Equal(1, rActors.Player.TableId);
         Assert.Equal(ActorType.eNpc, rActors.Target.Type);
     }
 

@@ -9,20 +9,15 @@ public class ShopTests
     static UserData User => Singleton<UserData>.Ref;
     static string Message => Game.Screen("PanelMessage(Clone)");
 
-    static void TapRow<T>(string strGrid, int iRow, string strButton) where T : ItemBase
-    {
-        GameObject.Find(strGrid).GetComponentsInChildren<T>()[iRow].transform.Find(strButton).gameObject.SendMessage("OnClick");
-        Engine.Frame();
-    }
-
     [Fact]
     public void UpgradeSpendsGoldRunsTheGachaAndSavesTheLevel()
     {
         Game.Lobby("Ann");
         string strPrefs = Application.persistentDataPath;
         User.Gold = 100;
-        Game.Run("tap Upgrade\nwait 1\ntap LevelUp");
+        Game.Run("tap Upgrade\nwait 1\ntap LevelUp\ntap Reset");
         Assert.Contains("text=\"[56B70E]100%[-]\"", Game.Screen("PanelItemUpgrade(Clone)"));
+        Assert.Contains("Reset  isEnabled=false | value=false", Game.Screen("PanelItemUpgrade(Clone)"));
         Game.Run("tap PanelItemUpgrade(Clone)/OK\nwait 1");
         Assert.Equal(90, User.Gold);
         Assert.Contains("spriteName=Upgrade", Game.Screen("Upgrade(Clone)"));
@@ -68,9 +63,7 @@ public class ShopTests
         Assert.Null(GameObject.Find("PanelUpgrade(Clone)"));
 
         User.Gold = 1000;
-        Game.Run("tap PanelStore(Clone)/Close\ntap Upgrade\nwait 1");
-        TapRow<ItemUpgrade>("PanelUpgrade(Clone)/List/Grid", 1, "LevelUp");
-        Game.Run("tap Drop\ntap PanelItemUpgrade(Clone)/OK");
+        Game.Run("tap PanelStore(Clone)/Close\ntap Upgrade\nwait 1\ntap LevelUp 2\ntap Drop\ntap PanelItemUpgrade(Clone)/OK");
         Assert.Contains("Not enough minerals", Message);
         Game.Run(OK + "\nwait 1");
         Assert.Contains("value=true", Game.Screen("MineralTab"));
@@ -113,11 +106,10 @@ public class ShopTests
         Assert.Contains("Not enough gold", Message);
         Game.Run(OK);
         Assert.Contains("value=true", Game.Screen("GoldTab"));
+        Assert.DoesNotContain("SuperComboList", Game.Screen("PanelStore(Clone)"));
         Game.Run("tap BuyGold\n" + OK);
         Assert.Contains("value=true", Game.Screen("MineralTab"));
-        Game.Run("tap SuperComboTab");
-        TapRow<ItemSuperCombo>("SuperComboList/Grid", 4, "BuySuperCombo");
-        Game.Run(OK);
+        Game.Run("tap SuperComboTab\ntap BuySuperCombo 5\n" + OK);
         Assert.Contains("value=true", Game.Screen("MineralTab"));
         Game.Run("tap TokenTab\ntap BuyToken");
         Assert.Contains("Not enough minerals", Message);

@@ -97,6 +97,12 @@ namespace UnityEngine
             return sb.ToString();
         }
 
+        // Active objects in drawing order, as the text screen lists them: roots as made, each followed by its children.
+        internal static IEnumerable<GameObject> Drawn() => s_rObjects.Where(g => g.transform.parent == null).ToArray().SelectMany(g => g.Subtree(false)).Where(g => g.activeInHierarchy);
+
+        // For the Player: the n-th (from 1) active object of that name or path, in drawing order.
+        public static GameObject Find(string strName, int iNth = 1) => Drawn().Where(g => GameObject.Matches(g.transform, strName)).Skip(iNth - 1).FirstOrDefault();
+
         internal static void LoadSceneNow(string strName)
         {
             foreach (GameObject g in s_rObjects.Where(g => g.transform.parent == null && !g.m_bKeep).ToArray()) DestroyNow(g);

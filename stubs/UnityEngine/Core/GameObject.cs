@@ -86,7 +86,7 @@ namespace UnityEngine
                     return g;
             return null;
         }
-        static bool Matches(Transform t, string strName)
+        internal static bool Matches(Transform t, string strName)
         {
             if (!strName.Contains('/')) return t.name == strName;
             string p = t.Path();

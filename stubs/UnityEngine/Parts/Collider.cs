@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Collider and BoxCollider: axis-aligned boxes in world space (the
 // object's scale and rotation applied to the box corners), and trigger detection: once a frame,
 // OnTriggerEnter(other) is sent to both objects when a trigger and another collider start to overlap.
+// A collider on an NGUI widget takes touches (UICamera.Hit) and stays out of the physics.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,7 +23,7 @@ namespace UnityEngine
         internal static List<Collider> All()
         {
             var rList = new List<Collider>();
-            foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.Live) rList.Add(c);
+            foreach (Collider c in Object.FindObjectsOfType<Collider>()) if (c.Live && c.GetComponent<UIWidget>() == null) rList.Add(c);
             return rList;
         }
 
