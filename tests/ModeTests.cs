@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -126,11 +127,16 @@ public class ModeTests
     [Fact]
     public void EscapeAsksToQuitAndOkEndsThePlayer()
     {
-        Game.Lobby();
+        Game.Start();
         Game.Run("key Escape");
         Assert.Contains("Quit the game?", Game.Screen("PanelMessage(Clone)"));
+        StringWriter rError = new StringWriter();
+        TextWriter rOld = System.Console.Error;
+        System.Console.SetError(rError);
         Game.Run("tap OK");
+        System.Console.SetError(rOld);
         Assert.True(Engine.Quit);
+        Assert.Equal("", rError.ToString());
     }
 
     [Fact]

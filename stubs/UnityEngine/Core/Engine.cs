@@ -20,6 +20,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> s_rInvokes = new List<Invocation>();
         internal static double s_dTime, s_dUnscaledTime;
         internal static int s_iFrame, s_iSuspend, s_iPrefabLoad;
+        internal static bool s_bQuitting;
         internal static string s_strScene, s_strPendingScene;
         static readonly Dictionary<(Type, string), MethodInfo[]> s_rMethods = new Dictionary<(Type, string), MethodInfo[]>();
 
@@ -33,7 +34,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in s_rObjects) { g.m_bDestroyed = true; g.m_rComps.ForEach(c => c.m_bDestroyed = true); }
             s_rObjects.Clear(); s_rDestroy.Clear(); s_rCoroutines.Clear(); s_rInvokes.Clear();
-            s_dTime = s_dUnscaledTime = 0; s_iFrame = s_iSuspend = s_iPrefabLoad = 0; s_strPendingScene = null; Quit = false;
+            s_dTime = s_dUnscaledTime = 0; s_iFrame = s_iSuspend = s_iPrefabLoad = 0; s_strPendingScene = null; Quit = s_bQuitting = false;
             Time.timeScale = 1f; Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Random.s_rRandom = new System.Random(SEED);
             PlayerPrefs.Reset(); Resources.s_rCache.Clear(); Input.s_rHeld.Clear();
@@ -71,6 +72,7 @@ namespace UnityEngine
             foreach (Component c in Live()) if (c.m_bStarted && c.m_bLive) Call(c, "LateUpdate");
             while (s_rDestroy.Count > 0) { Object[] a = s_rDestroy.ToArray(); s_rDestroy.Clear(); foreach (Object o in a) DestroyNow(o); }
             if (s_strPendingScene != null) { string s = s_strPendingScene; s_strPendingScene = null; LoadSceneNow(s); }
+            if (s_bQuitting) { Quit = true; SendToAll("OnApplicationQuit", null); }
         }
 
         static List<Component> Live() => s_rObjects.ToArray().SelectMany(g => g.m_rComps.ToArray()).Where(c => c.m_bLive).ToList();

@@ -43,7 +43,8 @@ namespace UnityEngine
             }
         }
         public static string bundleIdentifier => "com.example.game";
-        public static void Quit() { Engine.Quit = true; Engine.SendToAll("OnApplicationQuit", null); }
+        // Unity quits at the end of the frame: OnApplicationQuit then, and no Update after it.
+        public static void Quit() { Engine.s_bQuitting = true; }
     }
 
     public static class Screen
