@@ -57,6 +57,8 @@ public class ModeTests
     public void VersusWaitsForASecondPlayerAndCloseOrCancelGoesBack()
     {
         Game.Lobby();
+        Game.Run("tap Start\ntap Matchmaking\ntap Cancel\nwait 2");
+        Assert.False(NetworkServer.active);
         foreach (string strStart in new[] { "Matchmaking", "LAN\ntap Server" })
         {
             Game.Run($"tap Start\ntap {strStart}\nwait 2\ntap Ready\nwait 3");

@@ -1,6 +1,6 @@
 // Stand-in for UNET's matchmaker client (NetworkMatch, its responses, NetworkID). The
 // service is a table in this process with no other players: it lists the matches still open, and
-// answers each request on the next frame, as a web request would.
+// answers each request on the next frame, as a web request would, unless the manager has stopped it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Networking.Types;
@@ -29,7 +29,7 @@ namespace UnityEngine.Networking.Match
         static ulong s_ulNextId;
 
         void Answer<T>(ResponseDelegate<T> callback, T rResponse, System.Action rOnService = null) =>
-            NetworkServer.Post(() => { if (!this) return; rOnService?.Invoke(); callback(rResponse); });
+            NetworkServer.Post(() => { if (!this || GetComponent<NetworkManager>().matchMaker != this) return; rOnService?.Invoke(); callback(rResponse); });
 
         public void CreateMatch(string matchName, uint matchSize, bool matchAdvertise, string matchPassword, ResponseDelegate<CreateMatchResponse> callback)
         {
