@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -56,6 +57,8 @@ public class ModeTests
     public void VersusWaitsForASecondPlayerAndCloseOrCancelGoesBack()
     {
         Game.Lobby();
+        Game.Run("tap Start\ntap Matchmaking\ntap Cancel\nwait 2");
+        Assert.False(NetworkServer.active);
         foreach (string strStart in new[] { "Matchmaking", "LAN\ntap Server" })
         {
             Game.Run($"tap Start\ntap {strStart}\nwait 2\ntap Ready\nwait 3");
@@ -129,11 +132,16 @@ public class ModeTests
     [Fact]
     public void EscapeAsksToQuitAndOkEndsThePlayer()
     {
-        Game.Lobby();
+        Game.Start();
         Game.Run("key Escape");
         Assert.Contains("Quit the game?", Game.Screen("PanelMessage(Clone)"));
+        StringWriter rError = new StringWriter();
+        TextWriter rOld = System.Console.Error;
+        System.Console.SetError(rError);
         Game.Run("tap OK");
+        System.Console.SetError(rOld);
         Assert.True(Engine.Quit);
+        Assert.Equal("", rError.ToString());
     }
 
     [Fact]
