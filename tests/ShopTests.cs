@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -8,6 +9,7 @@ public class ShopTests
     const string OK = "tap PanelMessage(Clone)/OK";
     static UserData User => Singleton<UserData>.Ref;
     static string Message => Game.Screen("PanelMessage(Clone)");
+    static string Playing => string.Join(",", Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
 
     static void TapRow<T>(string strGrid, int iRow, string strButton) where T : ItemBase
     {
@@ -140,8 +142,10 @@ public class ShopTests
     public void OptionsKeepSoundSwitchesRemoveAdsAndShowEachRobotsCombos()
     {
         Game.Lobby("Gus");
+        Assert.Equal("MainLobby", Playing);
         Game.Run("tap Option\nwait 1\ntap Bgm");
         Assert.Equal(0, PlayerPrefs.GetInt("Bgm", 1));
+        Assert.Equal("", Playing);
         Assert.Equal(83f, GameObject.Find("Bgm/Thumb").transform.localPosition.x);
         Game.Run("tap Bgm\ntap Sfx");
         Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefs.GetInt("Bgm", 1), PlayerPrefs.GetInt("Sfx", 1) });
@@ -154,7 +158,9 @@ public class ShopTests
         Game.Run(OK + "\ntap Combo3\nwait 1");
         Assert.Equal(new[] { 1, 0 }, new[] { User.RemoveAds, User.Mineral });
         Assert.Contains("Down, RightDown, Right, S: hadoken", Game.Screen("PanelCombo(Clone)"));
-        Game.Run("tap Back\ntap PanelOption(Clone)/Close\ntap Option\nwait 1");
+        Game.Run("tap Back\ntap PanelOption(Clone)/Close");
+        Assert.Equal("MainLobby", Playing);
+        Game.Run("tap Option\nwait 1");
         Assert.Contains("value=false", Game.Screen("Sfx"));
         Assert.Contains("isEnabled=false", Game.Screen("RemoveAds"));
     }

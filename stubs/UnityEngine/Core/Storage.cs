@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's PlayerPrefs (a file under persistentDataPath) and Resources (Assets/Resources beside the program).
+// Stand-in for UnityEngine's PlayerPrefs (a file under persistentDataPath) and Resources (Assets/Resources beside the program;
+// a .wav there gives an AudioClip whose length its plain 44-byte PCM header tells).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +49,11 @@ namespace UnityEngine
             else if (File.Exists(strBase + ".prefab")) rAsset = Loader.LoadPrefab(strBase + ".prefab");
             else if (File.Exists(strBase + ".controller"))
                 rAsset = (Object)Type.GetType("UnityEngine.RuntimeAnimatorController")?.GetMethod("FromFile")?.Invoke(null, new object[] { strBase + ".controller" });
+            else if (File.Exists(strBase + ".wav"))
+            {
+                byte[] rWav = File.ReadAllBytes(strBase + ".wav");
+                rAsset = new AudioClip { name = Path.GetFileName(strPath), length = (float)BitConverter.ToInt32(rWav, 40) / BitConverter.ToInt32(rWav, 28) };
+            }
             if (rAsset != null) s_rCache[strPath] = rAsset;
             return rAsset;
         }
