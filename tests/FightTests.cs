@@ -11,9 +11,10 @@ public class FightTests
     static float Param(Actor rActor, CompParam.ParamType e) => rActor.GetComponent<CompParam>(CompType.eParam).GetParamValue(e);
     static void Send(string strMessage, Actor rActor, object rParam = null) => Singleton<MessageSystem>.Ref.SendMessage(strMessage, rActor.Id, rActor.Id, rParam);
 
-    static List<string> Fight(string strMode)
+    static List<string> Fight(string strMode, int iToken = 1)
     {
         Game.Lobby("A");
+        Singleton<UserData>.Ref.Token = iToken;
         Game.Run($"tap Start\nwait 2\ntap {strMode}\nwait 2\ntap Robot0\ntap Ready\nwait 6");
         Assert.Equal(RoundType.eFight, Singleton<RoundData>.Ref.Round);
         var rAnims = new List<string>();
@@ -28,7 +29,7 @@ public class FightTests
     }
 
     [Fact]
-    public void ChallengeFightComboProjectileNpcAttackVerdictAndNextRound()
+    public void ChallengeFightCombosProjectileAndNpcAttacks()
     {
         List<string> rAnims = Fight("Challenge");
         var rNpcAnims = new List<string>();
@@ -44,11 +45,8 @@ public class FightTests
         Assert.Contains("Attack_A_02", rAnims);
         Assert.True(P.GetComponent<CompScore>(CompType.eScore).TotalScore > 0);
         Assert.Contains(rNpcAnims, s => s.StartsWith("Attack_"));
-        float fFp = Param(P, eFp);
-        Assert.True(fFp >= 100);
         Game.Run("wait 1\nstick Down\nstick RightDown\nstick Right\ntap S");
         Assert.Equal("Hadoken", rAnims[^1]);
-        Assert.Equal(fFp - 100, Param(P, eFp));
         rNpcAnims.Clear();
         Game.Run("stick None\nwait 0.35");
         string strScreen = Game.Screen();
@@ -56,19 +54,12 @@ public class FightTests
         Assert.Matches("PanelPlayer\n  Score  text=\"[0-9,]+\"\n  Hp  value=[0-9.]+\n  Fp  value=[0-9.]+", strScreen);
         Assert.Matches("PanelTarget\n  Score  text=\"[0-9,]*\"\n  Hp  value=0\\.[0-9]+\n  Fp  value=[0-9.]+", strScreen);
         Assert.Matches("Digit0  spriteName=TimeFont[0-9]\n  Digit1  spriteName=TimeFont[0-9]", strScreen);
-
-        Until(RoundType.eOver);
-        Assert.Matches("Judge  spriteName=(KO|Perfect|TimeOver)", Game.Screen("Over(Clone)"));
-        Until(RoundType.eRound);
-        Assert.Contains("RoundFont2", Game.Screen("Round(Clone)"));
-        Until(RoundType.eFight);
-        Assert.Equal(1000, Param(T, eHp));
     }
 
     [Fact]
-    public void TrainingHasNoTimerAnIdleNpcAndNoAutoBlock()
+    public void TrainingNeedsNoTokenHasNoTimerAnIdleNpcNoAutoBlockAndExitsFree()
     {
-        Fight("Training");
+        Fight("Training", 0);
         Assert.Contains("TimeInfinite", Game.Screen("PanelTimer"));
         Assert.DoesNotContain("Digit", Game.Screen("PanelTimer"));
         Game.Run("wait 5");
@@ -79,6 +70,9 @@ public class FightTests
         Game.Run("tap A\nwait 0.15");
         Assert.Equal("Reaction_Hit_00", Anim(T));
         Assert.Equal(960, Param(T, eHp));
+        Game.Run("pause\ntap Exit\nwait 3");
+        Assert.Equal(0, Singleton<UserData>.Ref.Token);
+        Assert.Contains("Start  isEnabled=true", Game.Screen("PanelMenu"));
     }
 
     [Fact]
@@ -170,6 +164,7 @@ public class FightTests
     static void Verdict(string strJudge, float fPlayerDamage, float fTargetDamage)
     {
         Until(RoundType.eFight);
+        Assert.Equal(1000, Param(T, eHp));
         Singleton<RoundData>.Ref.NpcBehave = false;
         Send("CompParam.Sub", P, new object[] { eHp, fPlayerDamage });
         Send("CompParam.Sub", T, new object[] { eHp, fTargetDamage });

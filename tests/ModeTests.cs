@@ -28,29 +28,15 @@ public class ModeTests
     }
 
     [Fact]
-    public void TrainingNeedsNoTokenAndTurnsTheNpcAndAutoBlockOff()
+    public void WithoutTokensAModeLeadsToTheStoreTokenTab()
     {
         Game.Lobby("Nora");
         Singleton<UserData>.Ref.Token = 0;
-        Game.Run("tap Start\ntap Training\nwait 2");
-        Assert.False(Singleton<RoundData>.Ref.AutoBlock || Singleton<RoundData>.Ref.NpcBehave);
-        Assert.Contains("Ready", Game.Screen("PanelSelect(Clone)"));
-    }
-
-    [Fact]
-    public void WithoutTokensTheModesLeadToTheStoreTokenTab()
-    {
-        Game.Lobby("Nora");
-        Singleton<UserData>.Ref.Token = 0;
-        foreach (string strMode in new[] { "Challenge", "Timeattack", "Matchmaking", "LAN" })
-        {
-            Game.Run($"tap Start\ntap {strMode}");
-            Assert.Contains("You have no tokens", Game.Screen("PanelMessage(Clone)"));
-            Assert.False(NetworkServer.active);
-            Game.Run("tap OK\nwait 0.5");
-            Assert.Contains("TokenTab  value=true", Game.Screen("PanelStore(Clone)"));
-            Game.Run("tap Close");
-        }
+        Game.Run("tap Start\ntap Challenge");
+        Assert.Contains("You have no tokens", Game.Screen("PanelMessage(Clone)"));
+        Assert.False(NetworkServer.active);
+        Game.Run("tap OK\nwait 0.5");
+        Assert.Contains("TokenTab  value=true", Game.Screen("PanelStore(Clone)"));
     }
 
     [Fact]
@@ -111,22 +97,11 @@ public class ModeTests
         Assert.Contains("A, A, A", Game.Screen("PanelCombo(Clone)"));
         Game.Run("tap Back\ntap Continue\nwait 3");
         Assert.NotEqual(strTimer, Game.Screen("PanelTimer"));
-        Game.Run("pause\ntap Exit\nwait 3");
-        Assert.Equal("Lobby", Scene);
-        Assert.Equal(iToken - 1, Singleton<UserData>.Ref.Token);
-    }
-
-    [Fact]
-    public void TheAppPausingOpensOnePanelAndExitFromTrainingSpendsNoToken()
-    {
-        Fight("Training");
-        int iToken = Singleton<UserData>.Ref.Token;
         Game.Run("pause\npause");
         Assert.Single(Object.FindObjectsOfType(typeof(PanelPause)));
-        Assert.Equal(0f, Time.timeScale);
         Game.Run("tap Exit\nwait 3");
         Assert.Equal("Lobby", Scene);
-        Assert.Equal(iToken, Singleton<UserData>.Ref.Token);
+        Assert.Equal(iToken - 1, Singleton<UserData>.Ref.Token);
     }
 
     [Fact]

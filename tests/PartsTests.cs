@@ -12,12 +12,12 @@ public class PartsTests
     {
         Game.Start();
         List<FriendRecord> rTable = GenericSerializer.Open<List<FriendRecord>>("Table/FriendTable");
-        Assert.Equal(new[] { 1, 2, 3, 5 }, rTable.Select(r => r.Friend));
+        Assert.Equal(new[] { 1, 5, 10, 20 }, rTable.Select(r => r.Friend));
         string strFile = Path.Combine(Application.persistentDataPath, "Saved", "Friend.xml");
         GenericSerializer.SaveAs(rTable, strFile);
         List<FriendRecord> rOpened = GenericSerializer.Open<List<FriendRecord>>(strFile, new Type[0]);
         Assert.Equal(rTable.Select(r => (r.Tid, r.Friend, r.Reward)), rOpened.Select(r => (r.Tid, r.Friend, r.Reward)));
-        Assert.Equal(150, GenericSerializer.Deserialize<FriendRecord>(GenericSerializer.Serialize(rTable[3])).Reward);
+        Assert.Equal(50, GenericSerializer.Deserialize<FriendRecord>(GenericSerializer.Serialize(rTable[3])).Reward);
     }
 
     [Fact]

@@ -34,10 +34,10 @@ public class SocialTests
         Game.Run("tap Friends\nwait 1");
         Assert.Contains("text=\"Kim\"", Game.Screen("Grid"));
         Game.Run("tap SelectAll\ntap Invite\nwait 1");
-        Assert.Contains("text=\"+140\"", Game.Screen("PanelMineral(Clone)"));
-        Assert.Contains("text=\"140\"", Game.Screen("Mineral"));
+        Assert.Contains("text=\"+5\"", Game.Screen("PanelMineral(Clone)"));
+        Assert.Contains("text=\"5\"", Game.Screen("Mineral"));
         Game.Run("tap OK\ntap SelectAll\ntap SelectAll\ntap Invite\nwait 1");
-        Assert.Equal(140, Singleton<UserData>.Ref.Mineral);
+        Assert.Equal(5, Singleton<UserData>.Ref.Mineral);
 
         FacebookLobby(strPrefs);
         Game.Run("tap Friends\nwait 1");

@@ -16,16 +16,9 @@ namespace UnityEngine
         public override string name { get => m_rGameObject.name; set => m_rGameObject.name = value; }
         public string tag { get => m_rGameObject.tag; set => m_rGameObject.tag = value; }
 
-        public Component GetComponent(Type rType) => m_rGameObject.GetComponent(rType);
-        public Component GetComponent(string strType) => m_rGameObject.GetComponent(strType);
         public T GetComponent<T>() => m_rGameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_rGameObject.GetComponents<T>();
-        public Component[] GetComponents(Type rType) => m_rGameObject.GetComponents(rType);
-        public T GetComponentInChildren<T>(bool bInactive = false) => m_rGameObject.GetComponentInChildren<T>(bInactive);
         public T[] GetComponentsInChildren<T>(bool bInactive = false) => m_rGameObject.GetComponentsInChildren<T>(bInactive);
-        public void SendMessage(string strMethod) => m_rGameObject.SendMessage(strMethod);
-        public void SendMessage(string strMethod, SendMessageOptions eOptions) => m_rGameObject.SendMessage(strMethod, eOptions);
-        public void SendMessage(string strMethod, object rArg, SendMessageOptions eOptions = SendMessageOptions.RequireReceiver) => m_rGameObject.SendMessage(strMethod, rArg, eOptions);
 
         // Contract 2: engine-internal work each frame, for every enabled component on an active object.
         protected internal virtual void EngineTick() { }
@@ -53,7 +46,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
 
-        public void Invoke(string strMethod, float fTime) => Engine.s_rInvokes.Add(new Engine.Invocation { m_rOwner = this, m_strName = strMethod, m_dDue = Engine.s_dTime + fTime, m_fRate = -1f });
         public void InvokeRepeating(string strMethod, float fTime, float fRate) => Engine.s_rInvokes.Add(new Engine.Invocation { m_rOwner = this, m_strName = strMethod, m_dDue = Engine.s_dTime + fTime, m_fRate = fRate });
         public void CancelInvoke(string strMethod) => Engine.s_rInvokes.ForEach(i => { if (i.m_rOwner == this && i.m_strName == strMethod) i.m_bDone = true; });
 

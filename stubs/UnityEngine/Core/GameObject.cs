@@ -26,7 +26,6 @@ namespace UnityEngine
         }
 
         public Transform transform => m_rTransform;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => m_bActive;
         public bool activeInHierarchy => m_bActive && !m_bDestroyed && (m_rTransform.parent == null || m_rTransform.parent.gameObject.activeInHierarchy);
@@ -56,8 +55,6 @@ namespace UnityEngine
         public Component GetComponent(string strType) => m_rComps.FirstOrDefault(c => c.GetType().Name == strType);
         public T GetComponent<T>() => m_rComps.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => m_rComps.OfType<T>().ToArray();
-        public Component[] GetComponents(Type rType) => m_rComps.Where(c => rType.IsInstanceOfType(c)).ToArray();
-        public T GetComponentInChildren<T>(bool bInactive = false) => GetComponentsInChildren<T>(bInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool bInactive = false) => Subtree(bInactive).SelectMany(g => g.m_rComps.OfType<T>()).ToArray();
         // The object searched from is always included; below it, inactive children only on request.
         internal IEnumerable<GameObject> Subtree(bool bInactive, bool bRoot = true)

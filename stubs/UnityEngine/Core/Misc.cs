@@ -60,7 +60,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32,
+        Escape = 27,
     }
 
     public static class Input

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get => m_rParent; set => SetParent(value, true); }
-        public void SetParent(Transform rParent) => SetParent(rParent, true);
         public void SetParent(Transform rParent, bool bWorldStays)
         {
             if (rParent == m_rParent) return;
