@@ -93,10 +93,11 @@ public class ItemUpgrade : ItemBase
         }
         else 
         {            
-            if(TableSystem.Ref.UpgradeTable[m_iUpgradeLv].Drop > 0 && bDrop == false) 
+            var rUpgrade = TableSystem.Ref.UpgradeTable[m_iUpgradeLv];
+            if(rUpgrade.Drop > 0 && bDrop == false) 
                 SetPower(m_iUpgradeLv - 1);  
             
-            if(TableSystem.Ref.UpgradeTable[m_iUpgradeLv].Init > 0 && bInit == false) 
+            if(rUpgrade.Init > 0 && bInit == false) 
                 SetPower(1);            
 
             SoundSystem.Ref.PlaySfx(4);

@@ -42,18 +42,19 @@ public class ShopTests
         Game.Lobby("Ben");
         User.Gold = 1000;
         User.Mineral = 100;
-        User.UpgradeLevel[0] = 12;
+        User.UpgradeLevel[0] = 11;
         foreach (UpgradeRecord rRecord in Singleton<TableSystem>.Ref.UpgradeTable.Values) { rRecord.Rate = 0; }
         Game.Run("tap Upgrade\nwait 1\ntap LevelUp");
         Assert.Contains("text=\"[E53214]Very Low[-]\"", Game.Screen("PanelItemUpgrade(Clone)"));
         Game.Run("tap Drop\ntap Reset\ntap PanelItemUpgrade(Clone)/OK\nwait 6");
-        Assert.Equal(new[] { 12, 100 - 18 - 36 }, new[] { User.UpgradeLevel[0], User.Mineral });
+        Assert.Equal(new[] { 11, 100 - 17 - 34 }, new[] { User.UpgradeLevel[0], User.Mineral });
         Game.Run("tap LevelUp\ntap Reset\ntap PanelItemUpgrade(Clone)/OK\nwait 6");
-        Assert.Equal(11, User.UpgradeLevel[0]);
+        Assert.Equal(10, User.UpgradeLevel[0]);
+        // +11 is the first level that resets: its record, not the one below, decides.
         Game.Run("tap LevelUp\ntap PanelItemUpgrade(Clone)/OK\nwait 6");
         Assert.Equal(0, User.UpgradeLevel[0]);
         Assert.Contains("text=\"+1\"", Game.Screen("ItemUpgrade(Clone)"));
-        Assert.Equal(1000 - 130 - 130 - 120, User.Gold);
+        Assert.Equal(1000 - 120 - 120 - 110, User.Gold);
     }
 
     [Fact]
