@@ -45,7 +45,7 @@ public class CompRound : CompBase
         while (Singleton<ActorData>.Ref.Player == null || Singleton<ActorData>.Ref.Target == null)
             yield return null;
 
-        Change(RoundType.eFadeIn);
+        Change(RoundType.eReady);
     }
 
     protected void Update()

@@ -97,9 +97,19 @@ public class EndingTests
     [Fact]
     public void TimeattackSwapsTheOpponentEveryRoundCarriesTimeAndEndsOnALoss()
     {
-        Fight("Timeattack", "Tim");
-        Assert.Equal(1, Round.StageCount);
-        Assert.Equal("Actor01(Clone)", Actors.Target.name);
+        Game.Lobby("Tim");
+        Game.Run("tap Start\nwait 2\ntap Timeattack\nwait 2\ntap Robot0\ntap Ready");
+        Until(RoundType.eRound);
+        Assert.Contains("Digit  spriteName=RoundFont1", Game.Screen("Round(Clone)"));
+        Assert.Equal(0, Round.StageCount);
+        Assert.Equal("Actor00(Clone)", Actors.Target.name);
+        Until(RoundType.eFight);
+        Ko(Actors.Player);
+        Until(RoundType.eResult);
+        Assert.Equal(1, Singleton<ScoreData>.Ref.Timeattack);
+        Lobby();
+
+        Fight("Timeattack");
         foreach (int iLeft in new[] { 30, 85 })
         {
             int iStage = Round.StageCount;
@@ -116,8 +126,8 @@ public class EndingTests
 
         Ko(Actors.Player);
         Until(RoundType.eResult);
-        Assert.Equal(4, Singleton<ScoreData>.Ref.Timeattack);
-        Assert.Equal(27, User.Token);
+        Assert.Equal(3, Singleton<ScoreData>.Ref.Timeattack);
+        Assert.Equal(26, User.Token);
     }
 
     [Fact]
