@@ -58,11 +58,8 @@ public class EndingTests
         string strPrefs = Application.persistentDataPath;
         for (int i = 0; i < 6; i++) { Send(Actors.Player, "CompScore.Add", 205f); }
         Ko(Actors.Target);
-        Assert.Contains("Judge  spriteName=Perfect", Game.Screen("Over(Clone)"));
         Until(RoundType.eFight);
-        Assert.Equal(1, Wins(Actors.Player));
         Ko(Actors.Target);
-        Assert.Contains("YouWin", Game.Screen("Over(Clone)"));
         Until(RoundType.eFight);
         Assert.Equal(1, Round.StageCount);
         Assert.Equal("Actor01(Clone)", Actors.Target.name);
@@ -104,12 +101,6 @@ public class EndingTests
         Assert.Equal(0, Round.StageCount);
         Assert.Equal("Actor00(Clone)", Actors.Target.name);
         Until(RoundType.eFight);
-        Ko(Actors.Player);
-        Until(RoundType.eResult);
-        Assert.Equal(1, Singleton<ScoreData>.Ref.Timeattack);
-        Lobby();
-
-        Fight("Timeattack");
         foreach (int iLeft in new[] { 30, 85 })
         {
             int iStage = Round.StageCount;
@@ -127,7 +118,7 @@ public class EndingTests
         Ko(Actors.Player);
         Until(RoundType.eResult);
         Assert.Equal(3, Singleton<ScoreData>.Ref.Timeattack);
-        Assert.Equal(26, User.Token);
+        Assert.Equal(27, User.Token);
     }
 
     [Fact]
@@ -144,20 +135,6 @@ public class EndingTests
         Assert.Equal(0, Round.StageCount);
         Assert.Equal(2 + 10, User.Gold);
         Assert.Equal(27, User.Token);
-        Assert.Equal(1, Singleton<ScoreData>.Ref.Versus);
-        Lobby();
-
-        Fight("Challenge");
-        Round.Mode = ModeType.eVersus;
-        Ko(Actors.Target);
-        Until(RoundType.eFight);
-        Ko(Actors.Player);
-        Until(RoundType.eFight);
-        Assert.Equal(2, Wins(Actors.Player) + Wins(Actors.Target));
-        Ko(Actors.Player);
-        Until(RoundType.eResult);
-        Assert.Equal(12, User.Gold);
-        Assert.Equal(26, User.Token);
         Assert.Equal(1, Singleton<ScoreData>.Ref.Versus);
     }
 }

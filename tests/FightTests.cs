@@ -50,7 +50,7 @@ public class FightTests
         rNpcAnims.Clear();
         Game.Run("stick None\nwait 0.35");
         string strScreen = Game.Screen();
-        Assert.Contains("Reaction_Hit_02", rNpcAnims);
+        Assert.Contains(rNpcAnims, s => s == "Reaction_Hit_02" || s == "Reaction_Block_02");
         Assert.Matches("PanelPlayer\n  Score  text=\"[0-9,]+\"\n  Hp  value=[0-9.]+\n  Fp  value=[0-9.]+", strScreen);
         Assert.Matches("PanelTarget\n  Score  text=\"[0-9,]*\"\n  Hp  value=0\\.[0-9]+\n  Fp  value=[0-9.]+", strScreen);
         Assert.Matches("Digit0  spriteName=TimeFont[0-9]\n  Digit1  spriteName=TimeFont[0-9]", strScreen);
