@@ -33,7 +33,7 @@ public class ItemUpgrade : ItemBase
             var rPanel = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelItemUpgrade");
             rPanel.GetComponent<PanelItemUpgrade>().SetParam(m_iUpgradeLv, (bDrop, bInit)=>
             {
-                UpgradeRecord rUpgrade = TableSystem.Ref.UpgradeTable[m_iUpgradeLv];
+                var rUpgrade = TableSystem.Ref.UpgradeTable[m_iUpgradeLv];
 
                 var iMineral = 0;
                 if(bDrop == true) iMineral += rUpgrade.Drop;
@@ -93,7 +93,7 @@ public class ItemUpgrade : ItemBase
         }
         else 
         {            
-            UpgradeRecord rUpgrade = TableSystem.Ref.UpgradeTable[m_iUpgradeLv];
+            var rUpgrade = TableSystem.Ref.UpgradeTable[m_iUpgradeLv];
             if(rUpgrade.Drop > 0 && bDrop == false) 
                 SetPower(m_iUpgradeLv - 1);  
             
