@@ -159,7 +159,7 @@ public class CompCombo : CompBase {
         for ( int i = 0; i < m_rCurKeyList.Count; i++ ) {
             rTempKeyList = new List<KeyType>( m_rAccKeyList );
             // ---*--- Link Longest Combo Of Key List ---*---
-            for ( int j = i; j < m_rCurKeyList.Count - i; j++ ) {
+            for ( int j = i; j < m_rCurKeyList.Count; j++ ) {
                 rTempKeyList.Add( m_rCurKeyList [ j ] );
 
                 if ( IsLinkNode( rTempKeyList ) == false ) {
@@ -184,7 +184,7 @@ public class CompCombo : CompBase {
         for ( int i = 0; i < m_rCurKeyList.Count; i++ ) {
             rTempKeyList.Clear();
             // ---*--- Skip Longest Combo Of Key List ---*---
-            for ( int j = i; j < m_rCurKeyList.Count - i; j++ ) {
+            for ( int j = i; j < m_rCurKeyList.Count; j++ ) {
                 rTempKeyList.Add( m_rCurKeyList [ j ] );
 
                 if ( IsLinkNode( rTempKeyList ) == false ) {
@@ -213,7 +213,7 @@ public class CompCombo : CompBase {
 
             Singleton<MessageSystem>.Ref.SendMessage( "CompAnimator.SyncCrossFade", m_rOwner.Id, m_rOwner.Id, strActionName );
         } else {
-            StopCombo( rKeyList [ rKeyList.Count - 1 ] );
+            StopCombo( ( rKeyList.Count > 1 ) ? ( object )rKeyList [ rKeyList.Count - 1 ] : null );
         }
     }
 

@@ -130,10 +130,13 @@ public class CompEvent : CompBase
 
 				foreach (Hit rHit in rAnim.Hit)
 				{
-					// A negative HitTime removes that hit from the clip but the index is not
-					// advanced, so later hits are numbered by position among the kept ones.
+					// A negative HitTime removes that hit from the clip; its index is still
+					// counted, so later hits keep their place in the list.
 					if (rHit.HitTime < 0.0f)
+					{
+						iKey++;
 						continue;
+					}
 
 					rAnimationEvent.time = rHit.HitTime;
 					rAnimationEvent.functionName = "OnDispatchHit";

@@ -8,7 +8,9 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
     {
         get
         {
-            if (!m_rInstance && !FindObjectOfType(typeof(T)))
+            if (!m_rInstance)
+                m_rInstance = FindObjectOfType(typeof(T)) as T;
+            if (!m_rInstance)
             {
                 m_rInstance = new GameObject(typeof(T).ToString()).AddComponent(typeof(T)) as T;
                 DontDestroyOnLoad(m_rInstance);

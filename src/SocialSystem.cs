@@ -112,6 +112,11 @@ public class SocialSystem : Singleton<SocialSystem>
 	{
 		if(rResult.Error != null)
 		{
+			Singleton<PanelPool>.Ref.Push(Singleton<PanelPool>.Ref.Get("PanelLoading"));
+
+			GameObject			rPanel		= Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
+			PanelMessage		rMessage	= rPanel.GetComponent<PanelMessage>();
+			rMessage.SetParam(ScriptHelper.GetLocalizeById(7));
 			return;
 		}
 
@@ -147,6 +152,11 @@ public class SocialSystem : Singleton<SocialSystem>
 	{
 		if(rGraphResult.Error != null)
 		{
+			Singleton<PanelPool>.Ref.Push(Singleton<PanelPool>.Ref.Get("PanelLoading"));
+
+			GameObject			rPanel		= Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
+			PanelMessage		rMessage	= rPanel.GetComponent<PanelMessage>();
+			rMessage.SetParam(ScriptHelper.GetLocalizeById(7));
 			return;
 		}
 		m_rUserPicture	= rGraphResult.Texture;

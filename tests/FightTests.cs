@@ -85,6 +85,9 @@ public class FightTests
         Game.Run("tap A\nwait 0.1\ntap A\nwait 0.1\ntap B\nwait 1.5\nstick Up\nwait 0.2\ntap A\nwait 1.5\nstick Down\nstick None\ntap A\nwait 1");
         Assert.Equal(new[] { "Attack_A_00", "Attack_A_01", "Attack_A_B", "Idle", "Jump", "Attack_Jump_A", "Landing_Jump", "Idle", "Idle_Sit", "Idle", "Attack_A_00", "Idle" }, rAnims);
         rAnims.Clear();
+        Game.Run("tap A\nwait 0.05\nstick Right\nstick None\ntap A\nwait 1.5");
+        Assert.Equal(new[] { "Attack_A_00", "Attack_A_01", "Idle" }, rAnims);
+        rAnims.Clear();
         const string strHadoken = "stick Down\nstick RightDown\nstick Right\ntap S";
         Game.Run(strHadoken + "\nstick None\nwait 1.5");
         Assert.DoesNotContain("Hadoken", rAnims);

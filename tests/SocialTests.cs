@@ -26,6 +26,24 @@ public class SocialTests
         Assert.Contains("Start", Game.Screen("PanelStart"));
     }
 
+    class FailedResult : Facebook.Unity.IResult
+    {
+        public string Error => "An active access token must be used";
+        public System.Collections.Generic.IDictionary<string, object> ResultDictionary => null;
+        public bool Cancelled => false;
+    }
+
+    [Fact]
+    public void AFailedProfileRequestEndsTheLoadingWithTheLoginMessage()
+    {
+        Game.Start();
+        Game.Run("tap Facebook");
+        Assert.Contains("PanelLoading(Clone)", Game.Screen());
+        Singleton<SocialSystem>.Ref.FB_OnUserProfile(new FailedResult());
+        Assert.DoesNotContain("PanelLoading(Clone)", Game.Screen());
+        Assert.Contains("Facebook login failed.", Game.Screen("PanelMessage(Clone)"));
+    }
+
     [Fact]
     public void InvitingAllFriendsGrantsTheRewardOnceAndTheServerKeepsTheInvited()
     {
