@@ -24,6 +24,7 @@ public class FriendTable
     public bool LoadFromXML(string strName)
     {
         List<FriendRecord> rList = GenericSerializer.Open<List<FriendRecord>>(strName);
+        if (rList == null) return false;
         foreach (FriendRecord rRecord in rList)
         {
             // Tid must be unique in the file; a duplicate throws and leaves the dictionary half

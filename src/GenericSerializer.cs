@@ -150,7 +150,7 @@ public class GenericSerializer
     {
         if (File.Exists(FileName)) File.Delete(FileName);
 
-        DirectoryInfo Dir = new DirectoryInfo(Path.GetDirectoryName(FileName));
+        DirectoryInfo Dir = new DirectoryInfo(Path.GetDirectoryName(Path.GetFullPath(FileName)));
         if (!Dir.Exists) Dir.Create();
 
         XmlDocument Doc = new XmlDocument();
@@ -235,6 +235,7 @@ public class GenericSerializer
             Ret = Deserialize<T>(reader);
         }
 
+        stream.Close();
         return Ret;
     }
 

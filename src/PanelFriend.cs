@@ -51,7 +51,7 @@ public class PanelFriend : PanelBase
     //=======================================================================================
     public void OnFriendList(IResult rResult)
     {
-	    if(rResult.Error != null) return;
+	    if(rResult.Error != null) { EndLoading(); return; }
         
         var ListData = rResult.ResultDictionary["data"] as List<object>;
 

@@ -32,6 +32,7 @@ public class PanelScore : PanelBase {
 		if(UIToggle.current.value == false) {
 			return;
 		}
+		StopAllCoroutines();
 
 		if(iRankingId == Versus) {
 			m_rVersusList.gameObject.SetActive(true);

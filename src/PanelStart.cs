@@ -25,6 +25,10 @@ public class PanelStart : PanelBase {
 		}
 	}
 
+	public void OnDestroy() {
+		Singleton<SocialSystem>.Ref.OnDispatch -= OnLogin;
+	}
+
 	public void Update() {
 		if(m_rStart.activeSelf == true) {
 			return;

@@ -72,9 +72,9 @@ public class RoundOver : RoundBase
 			// Once either side has two wins the match verdict replaces the round verdict.
 			if(iPlayerWinCount >= 2 || iTargetWinCount >= 2)
 			{
-				if(fPlayerHp >= fTargetHp)
+				if(iPlayerWinCount >= iTargetWinCount)
 				{
-					strMessage = fPlayerHp > fTargetHp ? "YouWin" : "Draw";
+					strMessage = iPlayerWinCount > iTargetWinCount ? "YouWin" : "Draw";
 				}
 				else
 				{
@@ -221,9 +221,9 @@ public class RoundOver : RoundBase
 		case ModeType.eChallenge:
 			{
 				int				iStageCount			= Singleton<RoundData>.Ref.StageCount;
-				// Challenge ends on one opponent's second win or when the next stage would be 30;
-				// 29 completed stages end it.
-				if(iTargetWinCount >= 2 || iStageCount + 1 >= 30)
+				// Challenge ends on one opponent's second win or when the player wins the match of
+				// stage 29, the last.
+				if(iTargetWinCount >= 2 || (iPlayerWinCount >= 2 && iStageCount + 1 >= 30))
 				{
 					eType = RoundType.eResult;
 				}

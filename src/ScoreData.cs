@@ -39,7 +39,7 @@ public class ScoreData : Singleton<ScoreData>
         {
             List<object> rScoreList = Json.Deserialize(rWWW.text) as List<object>;
 
-            if (rScoreList.Count > 0)
+            if (rScoreList != null && rScoreList.Count > 0)
             {
                 Dictionary<string, object> rDataDict = rScoreList[0] as Dictionary<string, object>;
 

@@ -87,7 +87,7 @@ public class UserData : Singleton<UserData>
 
         yield return rWWW;
 
-        if (rWWW.isDone && rWWW.error == null && rWWW.text.Length > 0 && int.Parse(rWWW.text) > 0)
+        if (rWWW.isDone && rWWW.error == null && rWWW.text.Length > 0 && int.TryParse(rWWW.text, out int iToken) && iToken > 0)
         {
             Token = 28;
             Dirty = true;

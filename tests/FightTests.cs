@@ -187,8 +187,9 @@ public class FightTests
         Verdict("YouWin", 100, 1000);
         Fight("Challenge");
         Verdict("KO", 100, 1000);
+        Verdict("TimeOver", 100, 0);
         Verdict("Draw", 0, 0);
         Assert.Equal(2, P.GetComponent<CompActor>(CompType.eActor).WinCount);
-        Assert.Equal(1, T.GetComponent<CompActor>(CompType.eActor).WinCount);
+        Assert.Equal(2, T.GetComponent<CompActor>(CompType.eActor).WinCount);
     }
 }

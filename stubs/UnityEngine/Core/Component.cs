@@ -45,6 +45,7 @@ namespace UnityEngine
             if (m == null) { Debug.LogError($"Coroutine '{strMethod}' couldn't be started!"); return null; }
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
+        public void StopAllCoroutines() => Engine.s_rCoroutines.ForEach(co => { if (co.m_rOwner == this) co.m_bDone = true; });
 
         public void InvokeRepeating(string strMethod, float fTime, float fRate) => Engine.s_rInvokes.Add(new Engine.Invocation { m_rOwner = this, m_strName = strMethod, m_dDue = Engine.s_dTime + fTime, m_fRate = fRate });
         public void CancelInvoke(string strMethod) => Engine.s_rInvokes.ForEach(i => { if (i.m_rOwner == this && i.m_strName == strMethod) i.m_bDone = true; });
