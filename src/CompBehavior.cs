@@ -53,7 +53,7 @@ public class CompBehavior : CompBase
     protected void OnEnable()
     {
         // Integer division groups stages by tens; e.g. StageCount 23 picks behavior table 2.
-        int nStageType = Singleton<RoundData>.Ref.StageCount / 10;
+        int nStageType = Singleton<RoundData>.Ref.StageCount / Constant.STAGE_COUNT;
         m_rBehavior = Singleton<TableSystem>.Ref.BehaviorTable[nStageType].Behavior;
     }
 
@@ -142,9 +142,9 @@ public class CompBehavior : CompBase
             // Closer fighters get a higher chance, and only the two near bands grow with stage
             // group; e.g. distance 0.8 at StageCount 25 gives 60 + 2 * 10 = 80.
             if (fPosX <= 1f)
-                fRatio = 60f + Singleton<RoundData>.Ref.StageCount / 10 * 10f;
+                fRatio = 60f + Singleton<RoundData>.Ref.StageCount / Constant.STAGE_COUNT * 10f;
             else if (fPosX > 1f && fPosX <= 2f)
-                fRatio = 50f + Singleton<RoundData>.Ref.StageCount / 10 * 10f;
+                fRatio = 50f + Singleton<RoundData>.Ref.StageCount / Constant.STAGE_COUNT * 10f;
             else if (fPosX > 2f && fPosX <= 3f)
                 fRatio = 40f;
             else if (fPosX > 3f)

@@ -73,7 +73,7 @@ public class CompCombat : CompBase {
                 m_iUpgradeLv = Singleton<UserData>.Ref.UpgradeLevel[m_rOwner.TableId];
             break;
         case ActorType.eNpc:
-            switch( Singleton<RoundData>.Ref.StageCount / 10 ) {
+            switch( Singleton<RoundData>.Ref.StageCount / Constant.STAGE_COUNT ) {
             case 0:
                 m_iUpgradeLv = 0;
                 break;

@@ -29,7 +29,7 @@ public class ItemToken : ItemBase
                     Singleton<UserData>.Ref.Mineral -= Singleton<TableSystem>.Ref.TokenTable[m_iTokenId].Cost;
                     // Token is clamped to 0..28; e.g. with 25 tokens a pack of 5 gives 28, and the
                     // surplus is lost while the full Cost is still taken.
-                    Singleton<UserData>.Ref.Token = Mathf.Clamp(Singleton<UserData>.Ref.Token + Singleton<TableSystem>.Ref.TokenTable[m_iTokenId].Count, 0, 28);
+                    Singleton<UserData>.Ref.Token = Mathf.Clamp(Singleton<UserData>.Ref.Token + Singleton<TableSystem>.Ref.TokenTable[m_iTokenId].Count, 0, Constant.TOKEN_COUNT);
                     Singleton<UserData>.Ref.Dirty = true;
 
                     Singleton<SoundSystem>.Ref.PlaySfx((int)STATIC_TBL_ID.SOUND_USE_STONE);

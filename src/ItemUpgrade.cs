@@ -16,13 +16,13 @@ public class ItemUpgrade : ItemBase
 	public void SetParam  (int iActorId, int iUpgradeLv)
     {
         m_iActorId      = iActorId;
-        m_iUpgradeLv    = Mathf.Clamp(iUpgradeLv + 1, 1, 25);
+        m_iUpgradeLv    = Mathf.Clamp(iUpgradeLv + 1, 1, Constant.UPGRADE_LEVEL);
         
         m_rIcon.spriteName  = StringHelper.Plus("Actor", m_iActorId.ToString());
         m_rLevel.text       = StringHelper.Plus("+", m_iUpgradeLv.ToString());
         m_rPower.text       = StringHelper.Plus(TableSystem.Ref.UpgradeTable[m_iUpgradeLv].Power.ToString(), "%");
         m_rCost.text        = TableSystem.Ref.UpgradeTable[m_iUpgradeLv].Cost.ToString();
-        m_rUpgrade.isEnabled = iUpgradeLv < 25;
+        m_rUpgrade.isEnabled = iUpgradeLv < Constant.UPGRADE_LEVEL;
     }
 
     //=========================================================================================
@@ -50,7 +50,7 @@ public class ItemUpgrade : ItemBase
                 else 
                 {
                     var rMessage = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelMessage");
-                    var strMessage = ScriptHelper.GetLocalizeById(14);
+                    var strMessage = ScriptHelper.GetLocalizeById((int)STATIC_TBL_ID.MESSAGE_MINERAL_NOT_ENOUGH);
                     rMessage.GetComponent<PanelMessage>().SetParam(strMessage, ()=>
                     { 
                         var rStore = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelStore");
@@ -64,7 +64,7 @@ public class ItemUpgrade : ItemBase
         else 
         {
             var rPanel   = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelMessage");
-            var strMessage = ScriptHelper.GetLocalizeById(13);
+            var strMessage = ScriptHelper.GetLocalizeById((int)STATIC_TBL_ID.MESSAGE_GOLD_NOT_ENOUGH);
             rPanel.GetComponent<PanelMessage>().SetParam(strMessage, ()=>
             { 
                 var rStore = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelStore");
@@ -109,14 +109,14 @@ public class ItemUpgrade : ItemBase
     {
         m_iUpgradeLv = iUpgradeLv;
         
-        if(m_iUpgradeLv <= 25)
+        if(m_iUpgradeLv <= Constant.UPGRADE_LEVEL)
         {        
             m_rLevel.text = StringHelper.Plus("+", m_iUpgradeLv.ToString());
             m_rPower.text = StringHelper.Plus(TableSystem.Ref.UpgradeTable[m_iUpgradeLv].Power.ToString(), "%");
             m_rCost.text  = TableSystem.Ref.UpgradeTable[m_iUpgradeLv].Cost.ToString();
         }
 
-        m_rUpgrade.isEnabled = m_iUpgradeLv <= 25;        
+        m_rUpgrade.isEnabled = m_iUpgradeLv <= Constant.UPGRADE_LEVEL;        
      
         UserData.Ref.UpgradeLevel[m_iActorId] = m_iUpgradeLv - 1;
         UserData.Ref.Dirty = true;       

@@ -7,11 +7,11 @@ public class PanelCoin : PanelBase
     public UILabel m_rMineral;    
 
     public int Token
-    { get{ return 1; }}
+    { get{ return PanelStore.Token; }}
     public int Gold
-    { get{ return 2; }}
+    { get{ return PanelStore.Gold; }}
     public int Mineral
-    { get{ return 3; }}
+    { get{ return PanelStore.Mineral; }}
 
     //======================================================================================
     public void Start()
@@ -22,7 +22,7 @@ public class PanelCoin : PanelBase
     //=======================================================================================
     public void SetParam(int iMineral, int iGold, int iToken)
     {
-        m_rToken.text    = iToken.ToString() + "/" + 28.ToString();
+        m_rToken.text    = iToken.ToString() + "/" + Constant.TOKEN_COUNT.ToString();
         m_rGold.text     = iGold.ToString("N0");
         m_rMineral.text  = iMineral.ToString("N0");
     }

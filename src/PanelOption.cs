@@ -68,7 +68,7 @@ public class PanelOption : PanelBase {
 			});
 		}
 		else {
-			rPanelMessage.GetComponent<PanelMessage>().SetParam(ScriptHelper.GetLocalizeById(14), delegate {
+			rPanelMessage.GetComponent<PanelMessage>().SetParam(ScriptHelper.GetLocalizeById((int)STATIC_TBL_ID.MESSAGE_MINERAL_NOT_ENOUGH), delegate {
 				GameObject rPanelStore = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelStore");
 				rPanelStore.GetComponent<PanelStore>().SetParam(PanelStore.Mineral);
 

@@ -25,7 +25,7 @@ public class PanelPause : PanelBase {
 		OnClose();
 
 		if(Singleton<RoundData>.Ref.Mode != ModeType.eTraining) {
-			Singleton<UserData>.Ref.Token = Mathf.Clamp(Singleton<UserData>.Ref.Token - 1, 0, 28);
+			Singleton<UserData>.Ref.Token = Mathf.Clamp(Singleton<UserData>.Ref.Token - 1, 0, Constant.TOKEN_COUNT);
 			Singleton<UserData>.Ref.Dirty = true;
 		}
 		Actor rRoundActor = Singleton<ActorData>.Ref.Player;

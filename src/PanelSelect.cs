@@ -28,7 +28,7 @@ public class PanelSelect : PanelBase {
 		m_rHitArea.SetActive(false);
 		m_rPlayerReady.isEnabled = true;
 
-		for(int i=0; i<9; ++i) {
+		for(int i=0; i<Constant.ROBOT_COUNT; ++i) {
 			m_rLocks[i].gameObject.SetActive(Singleton<UserData>.Ref.SuperCombo[i] < 1);
 		}
 	}

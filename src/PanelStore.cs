@@ -131,7 +131,7 @@ public class PanelStore : PanelBase
 			}
 			// Ids run from 1 to 8, so this list always holds eight items. The table-driven tabs
 			// instead start at 0.
-			for(int i = 1; i < 8 + 1; i++)
+			for(int i = 1; i < Constant.ROBOT_COUNT; i++)
 			{
 				GameObject rItemSuperCombo = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Item/ItemSuperCombo", m_rSuperComboGrid.transform);
 				rItemSuperCombo.GetComponent<ItemSuperCombo>().SetParam(i);

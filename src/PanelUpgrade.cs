@@ -26,7 +26,7 @@ public class PanelUpgrade : PanelBase
 		}
 		// Nine items, one for each of UpgradeLevel[0] to [8]. UpgradeLevel must hold at least nine
 		// entries.
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < Constant.ROBOT_COUNT; i++)
 		{
 			GameObject rItemUpgrade = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Item/ItemUpgrade", m_rGrid.transform);
 			rItemUpgrade.GetComponent<ItemUpgrade>().SetParam(i, Singleton<UserData>.Ref.UpgradeLevel[i]);

@@ -6,7 +6,7 @@ public class RoundData : Singleton<RoundData>
     private RoundType m_eRound;
     private int m_iStageCount;
     private int m_iRoundCount;
-    private int m_iTimeCount = 99;
+    private int m_iTimeCount = Constant.ROUND_TIME;
     private bool m_bAutoBlock = true;
     private bool m_bNpcBehave = true;
 
@@ -22,7 +22,7 @@ public class RoundData : Singleton<RoundData>
     {
         m_eMode = ModeType.eNone;
         m_eRound = RoundType.eNone;
-        m_iTimeCount = 99;
+        m_iTimeCount = Constant.ROUND_TIME;
         m_iStageCount = 0;
         m_iRoundCount = 0;
         m_bAutoBlock = true;

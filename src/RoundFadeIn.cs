@@ -52,7 +52,7 @@ public class RoundFadeIn : RoundBase
 
 					// Opponents cycle through the first ten ActorTable entries; stage 12 picks
 					// entry 2.
-					int				iIndex				= Singleton<RoundData>.Ref.StageCount % 10;
+					int				iIndex				= Singleton<RoundData>.Ref.StageCount % Constant.STAGE_COUNT;
 					GameObject		rObject				= Singleton<ObjectPool>.Ref.Pop(Singleton<TableSystem>.Ref.ActorTable[iIndex].Prefab, Vector3.zero);
 					rObject.GetComponent<Actor>().m_eType = ActorType.eNpc;
 					// The new opponent is spawned with the player's client authority, so this

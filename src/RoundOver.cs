@@ -235,7 +235,7 @@ public class RoundOver : RoundBase
 				int				iStageCount			= Singleton<RoundData>.Ref.StageCount;
 				int				TimeCounte			= Singleton<RoundData>.Ref.TimeCount;
 				// Time attack ends on any single loss, on time running out, or at ten stages.
-				if(iTargetWinCount >= 1 || TimeCounte <= 0 || iStageCount + 1 >= 10)
+				if(iTargetWinCount >= 1 || TimeCounte <= 0 || iStageCount + 1 >= Constant.STAGE_COUNT)
 				{
 					eType = RoundType.eResult;
 				}

@@ -35,13 +35,13 @@ public class RoundReady : RoundBase
 		{
 		case ModeType.eChallenge:
 		case ModeType.eVersus:
-			m_rPanelTimer.Reset(99);
+			m_rPanelTimer.Reset(Constant.ROUND_TIME);
 			break;
 
 		case ModeType.eTimeattack:
 			// Time attack carries remaining time plus 20 s, capped at 99; 85 left gives 99, 30
 			// gives 50.
-			m_rPanelTimer.Reset(Mathf.Clamp(Singleton<RoundData>.Ref.TimeCount + 20, 0, 99));
+			m_rPanelTimer.Reset(Mathf.Clamp(Singleton<RoundData>.Ref.TimeCount + 20, 0, Constant.ROUND_TIME));
 			break;
 
 		case ModeType.eTraining:

@@ -83,7 +83,7 @@ public class RoundResult : RoundBase
 		}
 		Singleton<UserData>.Ref.Gold	= Singleton<UserData>.Ref.Gold + iGetGold;
 		// Tokens stay within 0 to 28, so a spend at 0 stays 0.
-		Singleton<UserData>.Ref.Token	= Mathf.Clamp(iToken, 0, 28);
+		Singleton<UserData>.Ref.Token	= Mathf.Clamp(iToken, 0, Constant.TOKEN_COUNT);
 		Singleton<UserData>.Ref.Dirty	= true;
 
 		// 패널 설정.

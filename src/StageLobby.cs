@@ -34,7 +34,7 @@ public class StageLobby : StageBase
     {
         Singleton<PanelPool>.Ref.Pop("Prefab/UI/Sfx/StageIn");
         
-        Singleton<SoundSystem>.Ref.PlayBgm(70);
+        Singleton<SoundSystem>.Ref.PlayBgm((int)BgmType.eMainLobby0);
 
         // Needs a "SpawnActor" object in the scene; the lobby actor copies its position, rotation
         // and scale.

@@ -10,7 +10,7 @@ class Data
     public string m_strName = string.Empty;
     public int m_iMineral;
     public int m_iGold;
-    public int m_iToken = 28;
+    public int m_iToken = Constant.TOKEN_COUNT;
     public int m_iRestore;
     public int m_iRemoveAds;
     public List<int> m_rSuperCombo = new List<int> { 1, 0, 0, 0, 0, 0, 0, 0, 0 };
@@ -89,7 +89,7 @@ public class UserData : Singleton<UserData>
 
         if (rWWW.isDone && rWWW.error == null && rWWW.text.Length > 0 && int.TryParse(rWWW.text, out int iToken) && iToken > 0)
         {
-            Token = 28;
+            Token = Constant.TOKEN_COUNT;
             Dirty = true;
         }
 
