@@ -91,12 +91,12 @@ public class CompBehavior : CompBase
     {
         object[] rParamArray = (object[])rParam;
 
-		float fPosX = Mathf.Abs(transform.position.x - Singleton<ActorData>.Ref.Player.transform.position.x);
-		float fPosY = Mathf.Abs(transform.position.y - Singleton<ActorData>.Ref.Player.transform.position.y);
+		float fDistX = Mathf.Abs(transform.position.x - Singleton<ActorData>.Ref.Player.transform.position.x);
+		float fDistY = Mathf.Abs(transform.position.y - Singleton<ActorData>.Ref.Player.transform.position.y);
 
 		// Both values are maximum distances: true when the opponent is within rParamArray[0]
 		// horizontally and rParamArray[1] vertically.
-		Singleton<Blackboard>.Ref.SetVar("Condition", System.Single.Parse((string)rParamArray[0]) >= fPosX && System.Single.Parse((string)rParamArray[1]) >= fPosY);
+		Singleton<Blackboard>.Ref.SetVar("Condition", System.Single.Parse((string)rParamArray[0]) >= fDistX && System.Single.Parse((string)rParamArray[1]) >= fDistY);
     }
 
     public void Condition_Prob(object rParam)
@@ -137,17 +137,17 @@ public class CompBehavior : CompBase
 
         if (!bHit)
         {
-            float fPosX = Mathf.Abs(transform.position.x - Singleton<ActorData>.Ref.Player.transform.position.x);
+            float fDistX = Mathf.Abs(transform.position.x - Singleton<ActorData>.Ref.Player.transform.position.x);
             float fRatio = 0f;
             // Closer fighters get a higher chance, and only the two near bands grow with stage
             // group; e.g. distance 0.8 at StageCount 25 gives 60 + 2 * 10 = 80.
-            if (fPosX <= 1f)
+            if (fDistX <= 1f)
                 fRatio = 60f + Singleton<RoundData>.Ref.StageCount / Constant.STAGE_COUNT * 10f;
-            else if (fPosX > 1f && fPosX <= 2f)
+            else if (fDistX > 1f && fDistX <= 2f)
                 fRatio = 50f + Singleton<RoundData>.Ref.StageCount / Constant.STAGE_COUNT * 10f;
-            else if (fPosX > 2f && fPosX <= 3f)
+            else if (fDistX > 2f && fDistX <= 3f)
                 fRatio = 40f;
-            else if (fPosX > 3f)
+            else if (fDistX > 3f)
                 fRatio = 30f;
 
             // Outcome 0 is treated as success for the given ratio.

@@ -34,23 +34,23 @@ public class CompCamera : CompBase
 
         Vector3 vecPlayerPos = rPlayer.transform.position;
         Vector3 vecTargetPos = rTarget.transform.position;
-        Vector3 vecTargetPos2 = transform.position;
+        Vector3 vecCameraPos = transform.position;
 
         // Midpoint of the two x positions, kept within ±5.
-        vecTargetPos2.x = vecPlayerPos.x - (vecPlayerPos.x - vecTargetPos.x) * 0.5f;
-        vecTargetPos2.x = Mathf.Clamp(vecTargetPos2.x, -5f, 5f);
+        vecCameraPos.x = vecPlayerPos.x - (vecPlayerPos.x - vecTargetPos.x) * 0.5f;
+        vecCameraPos.x = Mathf.Clamp(vecCameraPos.x, -5f, 5f);
         // Distance widens the shot; e.g. a gap of 4 gives z = -5, clamped between -9 and the
         // starting z.
-        vecTargetPos2.z = Mathf.Abs(vecPlayerPos.x - vecTargetPos.x) * -1f - 1f;
-        vecTargetPos2.z = Mathf.Clamp(vecTargetPos2.z, -9f, m_rStartPos.z);
+        vecCameraPos.z = Mathf.Abs(vecPlayerPos.x - vecTargetPos.x) * -1f - 1f;
+        vecCameraPos.z = Mathf.Clamp(vecCameraPos.z, -9f, m_rStartPos.z);
         // Follows the higher fighter at half its height, offset by 0.06.
         if (vecPlayerPos.y > vecTargetPos.y)
-            vecTargetPos2.y = m_rStartPos.y + (vecPlayerPos.y - 0.06f) * 0.5f;
+            vecCameraPos.y = m_rStartPos.y + (vecPlayerPos.y - 0.06f) * 0.5f;
         else
-            vecTargetPos2.y = m_rStartPos.y + (vecTargetPos.y - 0.06f) * 0.5f;
+            vecCameraPos.y = m_rStartPos.y + (vecTargetPos.y - 0.06f) * 0.5f;
 
         // SmoothDamp with a 0.05 s smoothing time softens sudden jumps.
-        transform.position = Vector3.SmoothDamp(transform.position, vecTargetPos2, ref m_rVelocity, SMOOTH);
+        transform.position = Vector3.SmoothDamp(transform.position, vecCameraPos, ref m_rVelocity, SMOOTH);
     }
 
     public void Reset()

@@ -256,9 +256,9 @@ public class CompCombat : CompBase {
         Hadoken rHadokenInfo = rAnim.Hadoken [ iHadokenIndex ];
         // ---*--- Get Hadoken Table ---*---
         TableSystem rTableSys = Singleton<TableSystem>.Ref;
-        HadokenRecord rHadokenTable = rTableSys.HadokenTable [ rHadokenInfo.Tid ];
+        HadokenRecord rHadokenRecord = rTableSys.HadokenTable [ rHadokenInfo.Tid ];
         // ---*--- Get Hadoken ---*---
-        GameObject rHadokenObj = Singleton<ObjectPool>.Ref.Pop( rHadokenTable.Prefab, transform.position );
+        GameObject rHadokenObj = Singleton<ObjectPool>.Ref.Pop( rHadokenRecord.Prefab, transform.position );
         // ---*--- Init Hadoken ---*---
         rHadokenObj.SendMessage( "OnParam", new object [] { m_rOwner, rHadokenInfo, strAnimName, iHadokenIndex } );
     }

@@ -28,11 +28,11 @@ public class CompHadoken : MonoBehaviour
 		// local player.
 		Actor rActor = m_rOwner == Singleton<ActorData>.Ref.Player ? Singleton<ActorData>.Ref.Target : Singleton<ActorData>.Ref.Player;
 
-		float tx = Mathf.Abs(transform.position.x - rActor.transform.position.x);
-		float ty = Mathf.Abs(transform.position.y - rActor.transform.position.y);
+		float fDistX = Mathf.Abs(transform.position.x - rActor.transform.position.x);
+		float fDistY = Mathf.Abs(transform.position.y - rActor.transform.position.y);
 
 		// The opponent counts as near within 2 units on both x and y; z is ignored.
-		if (tx <= 2.0f && ty <= 2.0f)
+		if (fDistX <= 2.0f && fDistY <= 2.0f)
 			m_rHitEnterList.Add(rActor);
 
 		// Enter, stay and exit are worked out from this frame's near list against the previous

@@ -29,21 +29,21 @@ public class ItemFriend : ItemBase
     /// </summary>
     public void OnCheck()
     {
-        GameObject rPool = Singleton<PanelPool>.Ref.Get(typeof(PanelFriend).Name);
-        PanelFriend rComponent = rPool.GetComponent<PanelFriend>();
+        GameObject rPanel = Singleton<PanelPool>.Ref.Get(typeof(PanelFriend).Name);
+        PanelFriend rPanelFriend = rPanel.GetComponent<PanelFriend>();
 
         if (m_rCheck.value)
         {
-            if (!rComponent.CheckList.Contains(m_strId))
+            if (!rPanelFriend.CheckList.Contains(m_strId))
             {
-                rComponent.CheckList.Add(m_strId);
+                rPanelFriend.CheckList.Add(m_strId);
             }
         }
         else
         {
-            if (rComponent.CheckList.Contains(m_strId))
+            if (rPanelFriend.CheckList.Contains(m_strId))
             {
-                rComponent.CheckList.Remove(m_strId);
+                rPanelFriend.CheckList.Remove(m_strId);
             }
         }
     }

@@ -45,8 +45,8 @@ public class ItemGold : ItemBase
                 delegate()
                 {
                     // On confirm, opens the store on its Mineral tab so the player can top up.
-                    GameObject rOther = Singleton<PanelPool>.Ref.Get(typeof(PanelStore).Name);
-                    rOther.GetComponent<PanelStore>().SetParam(PanelStore.Mineral);
+                    GameObject rStore = Singleton<PanelPool>.Ref.Get(typeof(PanelStore).Name);
+                    rStore.GetComponent<PanelStore>().SetParam(PanelStore.Mineral);
                 });
         }
     }

@@ -70,8 +70,8 @@ public class ItemSuperCombo : ItemBase
                 ScriptHelper.GetLocalizeById((int)STATIC_TBL_ID.MESSAGE_MINERAL_NOT_ENOUGH),
                 delegate()
                 {
-                    GameObject rOther = Singleton<PanelPool>.Ref.Get(typeof(PanelStore).Name);
-                    rOther.GetComponent<PanelStore>().SetParam(PanelStore.Mineral);
+                    GameObject rStore = Singleton<PanelPool>.Ref.Get(typeof(PanelStore).Name);
+                    rStore.GetComponent<PanelStore>().SetParam(PanelStore.Mineral);
                 });
         }
         else
@@ -80,8 +80,8 @@ public class ItemSuperCombo : ItemBase
                 ScriptHelper.GetLocalizeById((int)STATIC_TBL_ID.MESSAGE_GOLD_NOT_ENOUGH),
                 delegate()
                 {
-                    GameObject rOther = Singleton<PanelPool>.Ref.Get(typeof(PanelStore).Name);
-                    rOther.GetComponent<PanelStore>().SetParam(PanelStore.Gold);
+                    GameObject rStore = Singleton<PanelPool>.Ref.Get(typeof(PanelStore).Name);
+                    rStore.GetComponent<PanelStore>().SetParam(PanelStore.Gold);
                 });
         }
     }

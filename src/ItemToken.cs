@@ -43,8 +43,8 @@ public class ItemToken : ItemBase
                 {
                     // Looks up the store by a literal name, where the other rows use
                     // typeof(PanelStore).Name.
-                    GameObject rOther = Singleton<PanelPool>.Ref.Get("PanelStore");
-                    rOther.GetComponent<PanelStore>().SetParam(PanelStore.Mineral);
+                    GameObject rStore = Singleton<PanelPool>.Ref.Get("PanelStore");
+                    rStore.GetComponent<PanelStore>().SetParam(PanelStore.Mineral);
                 });
         }
     }

@@ -146,8 +146,8 @@ public class NetworkSystem : NetworkLobbyManager
         }
         else
         {
-            GameObject rMesagePrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
-            PanelMessage rMessage = rMesagePrefab.GetComponent<PanelMessage>();
+            GameObject rMessagePrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
+            PanelMessage rMessage = rMessagePrefab.GetComponent<PanelMessage>();
             rMessage.SetParam(ScriptHelper.GetLocalizeById(0), () =>
             {
                 GameObject rSfxPrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Sfx/StageOut");
@@ -163,8 +163,8 @@ public class NetworkSystem : NetworkLobbyManager
 
     public override void OnServerError(NetworkConnection rConn, int iErrorCode)
     {
-        GameObject rMesagePrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
-        PanelMessage rMessage = rMesagePrefab.GetComponent<PanelMessage>();
+        GameObject rMessagePrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
+        PanelMessage rMessage = rMessagePrefab.GetComponent<PanelMessage>();
         rMessage.SetParam(StringHelper.Plus(ScriptHelper.GetLocalizeById(1), iErrorCode.ToString()));
     }
 
@@ -198,8 +198,8 @@ public class NetworkSystem : NetworkLobbyManager
 
     public override void OnClientError(NetworkConnection rConn, int iErrorCode)
     {
-        GameObject rMesagePrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
-        PanelMessage rMessage = rMesagePrefab.GetComponent<PanelMessage>();
+        GameObject rMessagePrefab = Singleton<PanelPool>.Ref.Pop("Prefab/UI/Panel/PanelMessage");
+        PanelMessage rMessage = rMessagePrefab.GetComponent<PanelMessage>();
         rMessage.SetParam(StringHelper.Plus(ScriptHelper.GetLocalizeById(2), iErrorCode.ToString()));
     }
 

@@ -5,9 +5,9 @@ public class PanelMineral : PanelBase
     public UILabel m_rMineral;
     
     //=======================================================================================
-    public void SetParam(int iMeneral)
+    public void SetParam(int iMineral)
     {
-        m_rMineral.text = StringHelper.Plus("+", iMeneral.ToString("N0"));
+        m_rMineral.text = StringHelper.Plus("+", iMineral.ToString("N0"));
     }
     
     //=======================================================================================

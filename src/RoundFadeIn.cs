@@ -87,12 +87,12 @@ public class RoundFadeIn : RoundBase
 			Singleton<RoundData>.Ref.StageCount++;
 
 			int					iStageCount			= Singleton<RoundData>.Ref.StageCount;
-			GameObject			rObject2			= Singleton<ObjectPool>.Ref.Pop(Singleton<TableSystem>.Ref.ActorTable[iStageCount].Prefab, Vector3.zero);
-			rObject2.GetComponent<Actor>().m_eType = ActorType.eNpc;
-			NetworkServer.SpawnWithClientAuthority(rObject2, rPlayer.gameObject);
-			Actor				rActor2				= rObject2.GetComponent<Actor>();
-			Singleton<ActorData>.Ref.Target			= rActor2;
-			rTarget									= rActor2;
+			GameObject			rNewObject			= Singleton<ObjectPool>.Ref.Pop(Singleton<TableSystem>.Ref.ActorTable[iStageCount].Prefab, Vector3.zero);
+			rNewObject.GetComponent<Actor>().m_eType = ActorType.eNpc;
+			NetworkServer.SpawnWithClientAuthority(rNewObject, rPlayer.gameObject);
+			Actor				rNewActor			= rNewObject.GetComponent<Actor>();
+			Singleton<ActorData>.Ref.Target			= rNewActor;
+			rTarget									= rNewActor;
 			Singleton<RoundData>.Ref.RoundCount		= 0;
 			break;
 		}

@@ -233,9 +233,9 @@ public class RoundOver : RoundBase
 		case ModeType.eTimeattack:
 			{
 				int				iStageCount			= Singleton<RoundData>.Ref.StageCount;
-				int				TimeCounte			= Singleton<RoundData>.Ref.TimeCount;
+				int				iTimeCount			= Singleton<RoundData>.Ref.TimeCount;
 				// Time attack ends on any single loss, on time running out, or at ten stages.
-				if(iTargetWinCount >= 1 || TimeCounte <= 0 || iStageCount + 1 >= Constant.STAGE_COUNT)
+				if(iTargetWinCount >= 1 || iTimeCount <= 0 || iStageCount + 1 >= Constant.STAGE_COUNT)
 				{
 					eType = RoundType.eResult;
 				}
