@@ -27,8 +27,8 @@ public class CompActor : CompBase
     #region Method
     protected override void AddMessageListener()
     {
-        m_rOwner.AddMessageListener("CompActor.Sfx", new Actor.Callback(this.Sfx));
-        m_rOwner.AddMessageListener("CompActor.Win", new Actor.Callback(this.Win));
+        m_rOwner.AddMessageListener("CompActor.Sfx", Sfx);
+        m_rOwner.AddMessageListener("CompActor.Win", Win);
     }
 
     protected override void Awake()

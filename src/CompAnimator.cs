@@ -65,13 +65,13 @@ public class CompAnimator : CompBase
         // Throws KeyNotFoundException if the name is not in this actor's anim table; callers must
         // pass only table names.
         StateType eState = m_rAnimDict[m_strAnimName].State;
-		Singleton<MessageSystem>.Ref.SendMessage("CompState.Transition", m_rOwner.Id, m_rOwner.Id, (object)eState);
+		Singleton<MessageSystem>.Ref.SendMessage("CompState.Transition", m_rOwner.Id, m_rOwner.Id, eState);
         if (isLocalPlayer)
         {
             // Returning to Idle while a combo arrow key is held replays that key, so a held
             // direction continues without a new press.
             if (string.Equals(m_strAnimName, "Idle") && CombatHelper.ComboArrowKey(m_rCompController.LastKey))
-                Singleton<MessageSystem>.Ref.SendMessage("CompController.KeyDown", m_rOwner.Id, m_rOwner.Id, (object)m_rCompController.LastKey);
+                Singleton<MessageSystem>.Ref.SendMessage("CompController.KeyDown", m_rOwner.Id, m_rOwner.Id, m_rCompController.LastKey);
         }
     }
 
@@ -93,11 +93,11 @@ public class CompAnimator : CompBase
         m_rAnimator.CrossFade(m_strAnimName, 0.1f);
 
         StateType eState = m_rAnimDict[m_strAnimName].State;
-        Singleton<MessageSystem>.Ref.SendMessage("CompState.Transition", m_rOwner.Id, m_rOwner.Id, (object)eState);
+        Singleton<MessageSystem>.Ref.SendMessage("CompState.Transition", m_rOwner.Id, m_rOwner.Id, eState);
         if (isLocalPlayer)
         {
             if (string.Equals(m_strAnimName, "Idle") && CombatHelper.ComboArrowKey(m_rCompController.LastKey))
-                Singleton<MessageSystem>.Ref.SendMessage("CompController.KeyDown", m_rOwner.Id, m_rOwner.Id, (object)m_rCompController.LastKey);
+                Singleton<MessageSystem>.Ref.SendMessage("CompController.KeyDown", m_rOwner.Id, m_rOwner.Id, m_rCompController.LastKey);
         }
 
         if (hasAuthority)
@@ -154,7 +154,7 @@ public class CompAnimator : CompBase
         m_rAnimator.CrossFade(m_strAnimName, 0.1f);
 
         StateType eState = rAnim.State;
-        Singleton<MessageSystem>.Ref.SendMessage("CompState.Transition", m_rOwner.Id, m_rOwner.Id, (object)eState);
+        Singleton<MessageSystem>.Ref.SendMessage("CompState.Transition", m_rOwner.Id, m_rOwner.Id, eState);
 
         // Only jump, dash and action states snap positions, re-aligning both fighters at the
         // moment a move begins; other states keep local positions.

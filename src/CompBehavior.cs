@@ -160,8 +160,7 @@ public class CompBehavior : CompBase
 
     public void Condition_Hadoken(object rParam)
     {
-        bool bHadoken = false;
-        bHadoken = Singleton<Blackboard>.Ref.GetVar("Hadoken").BVal;
+        bool bHadoken = Singleton<Blackboard>.Ref.GetVar("Hadoken").BVal;
 
         Singleton<Blackboard>.Ref.SetVar("Condition", bHadoken);
     }

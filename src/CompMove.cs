@@ -22,8 +22,8 @@ public class CompMove : CompBase
     #region Method
     protected override void AddMessageListener()
     {
-        m_rOwner.AddMessageListener("CompMove.Stop", new Actor.Callback(this.Stop));
-        m_rOwner.AddMessageListener("CompMove.Push", new Actor.Callback(this.Push));
+        m_rOwner.AddMessageListener("CompMove.Stop", Stop);
+        m_rOwner.AddMessageListener("CompMove.Push", Push);
     }
 
     protected override void Awake()

@@ -23,8 +23,8 @@ public class CompParam : CompBase
     #region Method
     protected override void AddMessageListener()
     {
-        m_rOwner.AddMessageListener("CompParam.Add", new Actor.Callback(this.Add));
-        m_rOwner.AddMessageListener("CompParam.Sub", new Actor.Callback(this.Sub));
+        m_rOwner.AddMessageListener("CompParam.Add", Add);
+        m_rOwner.AddMessageListener("CompParam.Sub", Sub);
     }
 
     protected void OnEnable()

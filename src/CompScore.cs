@@ -23,8 +23,8 @@ public class CompScore : CompBase
     #region Method
     protected override void AddMessageListener()
     {
-        m_rOwner.AddMessageListener("CompScore.Add", new Actor.Callback(this.Add));
-        m_rOwner.AddMessageListener("CompScore.ComboCount", new Actor.Callback(this.ComboCount));
+        m_rOwner.AddMessageListener("CompScore.Add", Add);
+        m_rOwner.AddMessageListener("CompScore.ComboCount", ComboCount);
     }
 
     protected void OnEnable()

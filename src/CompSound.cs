@@ -14,7 +14,7 @@ public class CompSound : CompBase
     #region Method
     protected override void AddMessageListener()
     {
-        m_rOwner.AddMessageListener("CompSound.Sound", new Actor.Callback(this.Sound));
+        m_rOwner.AddMessageListener("CompSound.Sound", Sound);
     }
 
     protected override void Awake()

@@ -43,7 +43,7 @@ public class ItemScore : ItemBase
 			}
 
 			// Odd and even ranks alternate background shades; this only runs when m_rBlack is set.
-			base.GetComponent<UISprite>().color = (iRanking % 2 > 0 ? 
+			GetComponent<UISprite>().color = (iRanking % 2 > 0 ? 
 				new Color(0.16f, 0.14f, 0.12f) : new Color(0.22f, 0.23f, 0.22f));
 		}
     }

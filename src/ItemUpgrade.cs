@@ -78,7 +78,7 @@ public class ItemUpgrade : ItemBase
     //=========================================================================================
     public IEnumerator OnGacha(bool bDrop, bool bInit)
     {
-        var rSfx = PanelPool.Ref.Pop("Prefab/UI/Sfx/Upgrade");
+        PanelPool.Ref.Pop("Prefab/UI/Sfx/Upgrade");
         var rSound = SoundSystem.Ref.PlaySfx(2);        
 
         yield return new WaitForSeconds(5.0f);
@@ -86,7 +86,7 @@ public class ItemUpgrade : ItemBase
 
         if(MathHelper.Prob(TableSystem.Ref.UpgradeTable[m_iUpgradeLv].Rate) == 0)
         {
-            var rSuccess = PanelPool.Ref.Pop("Prefab/UI/Sfx/Success");
+            PanelPool.Ref.Pop("Prefab/UI/Sfx/Success");
 
             SetPower(m_iUpgradeLv + 1);
             SoundSystem.Ref.PlaySfx(3);

@@ -37,6 +37,6 @@ public class PanelCoin : PanelBase
     //=======================================================================================
     public void OnOption()
     {
-        var rPanel = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelOption");
+        PanelPool.Ref.Pop("Prefab/UI/Panel/PanelOption");
     }
 }

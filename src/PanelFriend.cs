@@ -134,7 +134,7 @@ public class PanelFriend : PanelBase
                      
                 var rListFacebook = Enumerable.Union(ListData, m_rInviteList).ToList();
 
-                StartCoroutine(WebHelper.PostFriend(UserData.Ref.Id, Json.Serialize(rListFacebook).ToString()));       
+                StartCoroutine(WebHelper.PostFriend(UserData.Ref.Id, Json.Serialize(rListFacebook)));       
                 
                 var iOldReward = GetReward(m_rInviteList.Count) + 1;
                 var iNewReward = GetReward(rListFacebook.Count) + 1;

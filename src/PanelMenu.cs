@@ -5,25 +5,25 @@ public class PanelMenu : PanelBase
     //===================================================================================
     public void OnHelp()
     {
-        var rPanel = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelHelp");
+        PanelPool.Ref.Pop("Prefab/UI/Panel/PanelHelp");
     }
 
     //===================================================================================
     public void OnFriend()
     {
-        var rPanel = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelFriend");
+        PanelPool.Ref.Pop("Prefab/UI/Panel/PanelFriend");
     }
 
     //===================================================================================
     public void OnScore()
     {
-        var rPanel = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelScore");
+        PanelPool.Ref.Pop("Prefab/UI/Panel/PanelScore");
     }
 
     //===================================================================================
     public void OnUpgrade()
     {
-        var rPanel = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelUpgrade");
+        PanelPool.Ref.Pop("Prefab/UI/Panel/PanelUpgrade");
     }
 
     //===================================================================================
@@ -36,6 +36,6 @@ public class PanelMenu : PanelBase
     //===================================================================================
     public void OnStart()
     {
-        var rPanel = PanelPool.Ref.Pop("Prefab/UI/Panel/PanelMode");        
+        PanelPool.Ref.Pop("Prefab/UI/Panel/PanelMode");        
     }
 }

@@ -103,7 +103,7 @@ public class PanelScore : PanelBase {
 				int iScoreCount = rScoreList.Count;
 				iMyRanking = (iScoreCount > 0x00) ? iScoreCount + 0x01 : 0x01;
 			}
-			m_rPlayer.GetComponent<ItemScore>().SetParam(iMyRanking, Singleton<UserData>.Ref.Name, Singleton<ScoreData>.Ref.Versus);
+			m_rPlayer.SetParam(iMyRanking, Singleton<UserData>.Ref.Name, Singleton<ScoreData>.Ref.Versus);
 		}
 		EndLoading();
 	}
@@ -139,7 +139,7 @@ public class PanelScore : PanelBase {
 				int iScoreCount = rScoreList.Count;
 				iMyRanking = (iScoreCount > 0x00) ? iScoreCount + 0x01 : 0x01;
 			}
-			m_rPlayer.GetComponent<ItemScore>().SetParam(iMyRanking, Singleton<UserData>.Ref.Name, Singleton<ScoreData>.Ref.Challenge);
+			m_rPlayer.SetParam(iMyRanking, Singleton<UserData>.Ref.Name, Singleton<ScoreData>.Ref.Challenge);
 		}
 		EndLoading();
 	}
@@ -175,7 +175,7 @@ public class PanelScore : PanelBase {
 				int iScoreCount = rScoreList.Count;
 				iMyRanking = (iScoreCount > 0x00) ? iScoreCount + 0x01 : 0x01;
 			}
-			m_rPlayer.GetComponent<ItemScore>().SetParam(iMyRanking, Singleton<UserData>.Ref.Name, Singleton<ScoreData>.Ref.Timeattack);
+			m_rPlayer.SetParam(iMyRanking, Singleton<UserData>.Ref.Name, Singleton<ScoreData>.Ref.Timeattack);
 		}
 		EndLoading();
 	}
