@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Match end, progression and rewards (job 15): rounds are decided with the game's own
+/// Match end, progression and rewards: rounds are decided with the game's own
 /// "CompParam.Sub" (a knockout) and "CompScore.Add" messages.
 /// </summary>
 public class EndingTests
